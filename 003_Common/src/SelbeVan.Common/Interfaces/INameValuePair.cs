@@ -1,0 +1,8 @@
+namespace SelbeVan.Common
+{
+    public interface INameValuePair
+    {
+        string Name { get; }
+        object Value { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace SelbeVan.Common
+{
+    public interface ITimeSystem
+    {
+        DateTime Now { get; }
+        DateTime UtcNow { get; }
+    }
+}

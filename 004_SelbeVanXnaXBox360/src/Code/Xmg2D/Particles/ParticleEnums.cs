@@ -1,0 +1,9 @@
+namespace SelbeVan.Xna.Particles
+{
+    public enum ParticleBoundsBehavior
+    {
+        DestroyParticle,
+        BounceParticle,
+        WrapParticle
+    }
+}

@@ -1,0 +1,9 @@
+namespace SelbeVan.Xna
+{
+    public enum Alignment
+    {
+        Left = 0,
+        Center,
+        Right
+    }
+}

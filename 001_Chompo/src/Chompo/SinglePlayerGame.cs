@@ -55,13 +55,13 @@ namespace Pelrabex
             switch (Difficulty)
             {
                 case DifficultyLevel.Easy:
-                    configManager.LoadResourcesFromFile("Data Files\\easyLevels.xml");
+                    configManager.LoadResourcesFromFile("Data Files/easyLevels.xml");
                     break;
                 case DifficultyLevel.Normal:
-                    configManager.LoadResourcesFromFile("Data Files\\normalLevels.xml");
+                    configManager.LoadResourcesFromFile("Data Files/normalLevels.xml");
                     break;
                 case DifficultyLevel.Hard:
-                    configManager.LoadResourcesFromFile("Data Files\\hardLevels.xml");
+                    configManager.LoadResourcesFromFile("Data Files/hardLevels.xml");
                     break;
             }
             return configManager;

@@ -191,7 +191,7 @@ namespace Pelrabex
 
         public void TraceOutPieceGroups()
         {
-            if ((int)Logs.GameLogic.SeverityLevel >= (int)LogSeverity.VerboseSeverity)
+            if ((int)Logs.GameLogic.SeverityLevel >= (int)Log.Severity.Verbose)
             {
                 var strBuilder = new StringBuilder();
                 strBuilder.Append("PieceGroups:\n");
@@ -212,7 +212,7 @@ namespace Pelrabex
 
         public void TraceOutPieceGroup(PieceGroup pg)
         {
-            if ((int)Logs.GameLogic.SeverityLevel >= (int)LogSeverity.VerboseSeverity)
+            if ((int)Logs.GameLogic.SeverityLevel >= (int)Log.Severity.Verbose)
             {
                 var strBuilder = new StringBuilder();
                 strBuilder.AppendFormat("PieceGroup {0}", pg.GroupId);
@@ -367,7 +367,7 @@ namespace Pelrabex
 
         public void TraceOutSuperGroupVisitInfo()
         {
-            if ((int)Logs.GameLogic.SeverityLevel >= (int)LogSeverity.InfoSeverity)
+            if ((int)Logs.GameLogic.SeverityLevel >= (int)Log.Severity.Info)
             {
                 var strBuilder = new StringBuilder();
                 strBuilder.AppendFormat("SuperGroup VisitInfo:\n");

@@ -5,6 +5,7 @@ using System.Threading;
 
 using System.Xml.Linq;
 using SelbeVan.Common;
+using ITimer = SelbeVan.Common.ITimer;
 
 namespace Pelrabex
 {

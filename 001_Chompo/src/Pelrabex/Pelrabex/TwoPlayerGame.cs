@@ -75,7 +75,7 @@ namespace Pelrabex
         public override ConfigurationManager GetLevelConfigurationManager()
         {
             ConfigurationManager levelConfigMgr = new ConfigurationManager();
-            levelConfigMgr.LoadResourcesFromFile("Data Files\\twoPlayerNormal.xml");
+            levelConfigMgr.LoadResourcesFromFile("Data Files/twoPlayerNormal.xml");
             return levelConfigMgr;
         }
 

@@ -177,17 +177,15 @@ namespace PelrabexXna
 
         public void Draw(Matrix matrix)
         {
-            m_Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, matrix);
-            m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            m_Batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, matrix);
             DrawBackgroundSectionImages(m_Batch);
             m_Batch.End();
 
-            m_Batch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.None, matrix);
+            m_Batch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null, null, matrix);
             DrawBackgroundSectionParticles(m_Batch);
             m_Batch.End();
 
-            m_Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, matrix);
+            m_Batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null, matrix);
             DrawForegroundSectionImages(m_Batch);
             m_Batch.End();
         }

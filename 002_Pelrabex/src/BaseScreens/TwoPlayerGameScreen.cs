@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
-using SelbeVan.Xna.Sprites;
 using SelbeVan.Xna.Particles;
 
 namespace PelrabexXna
@@ -306,7 +305,7 @@ namespace PelrabexXna
 				if (m_InfoDlg != null)
 				{
 					m_InfoDlg.Update(gameTime);
-					if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.Accept))
+					if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.PrimaryAction))
 					{
 						DismissInfoDialog();
 					}
@@ -340,7 +339,7 @@ namespace PelrabexXna
 			}
 			else if (IsCongratulating || IsGameOver)
 			{
-				if (IsFading == false && InputManager.MenuMapping.IsSwitchInputActive(InputActions.Accept))
+				if (IsFading == false && InputManager.MenuMapping.IsSwitchInputActive(InputActions.PrimaryAction))
 				{
 					StartFadeDown();
 					return;
@@ -373,7 +372,7 @@ namespace PelrabexXna
 			m_LevelBackground.Draw(scale);
 
 			// Draw the sprites and textures by passing the scale matrix into the sprite batch
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, scale);
+			spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, scale);
 
 			m_Footer.DrawSpriteDuringSpriteBatch(spriteBatch);
 			m_Header.DrawSpriteDuringSpriteBatch(spriteBatch);
@@ -395,24 +394,21 @@ namespace PelrabexXna
 
 			if (m_CountdownControl.IsActive)
 			{
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Matrix.Multiply(Matrix.CreateTranslation(562f, 210, 0f), scale));
+				spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, Matrix.Multiply(Matrix.CreateTranslation(562f, 210, 0f), scale));
 				m_CountdownControl.DrawDuringSpriteBatch(spriteBatch);
 				spriteBatch.End();
 			}
 
 			if (m_InfoDlg != null)
 			{
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, playerTwoDisplayPosScale);
+				spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, playerTwoDisplayPosScale);
 				m_InfoDlg.DrawDuringSpriteBatch(spriteBatch);
 				spriteBatch.End();
 			}
 
 			if (IsGameOver || IsCongratulating)
 			{
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, scale);
-
-				m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-				m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+				spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, scale);
 				m_GameOverBackground.DrawSpriteDuringSpriteBatch(spriteBatch);
 				m_GameDoneLogo.DrawSpriteDuringSpriteBatch(spriteBatch);
 
@@ -421,23 +417,21 @@ namespace PelrabexXna
 
 			if (m_Player1JoystickDisconnected)
 			{
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, playerOneDisplayPosScale);
+				spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, playerOneDisplayPosScale);
 				m_JoystickDisconnectedPlayer1Menu.DrawDuringSpriteBatch(spriteBatch);
 				spriteBatch.End();
 			}
 
 			if (m_Player2JoystickDisconnected)
 			{
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, playerTwoDisplayPosScale);
+				spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, playerTwoDisplayPosScale);
 				m_JoystickDisconnectedPlayer2Menu.DrawDuringSpriteBatch(spriteBatch);
 				spriteBatch.End();
 			}
 
 			if (IsFading)
 			{
-				spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, scale);
-				m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-				m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+				spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, scale);
 				m_BlackSprite.DrawSpriteDuringSpriteBatch(spriteBatch);
 				spriteBatch.End();
 			}

@@ -43,8 +43,8 @@ namespace PelrabexXna
                 MoveSelector(dX, dY);
             }
 
-            bool primaryActivate = InputMap.IsSwitchInputActive(InputActions.PrimaryActivate);
-            bool secondaryActivate = InputMap.IsSwitchInputActive(InputActions.SecondaryActivate);
+            bool primaryActivate = InputMap.IsSwitchInputActive(InputActions.PrimaryAction);
+            bool secondaryActivate = InputMap.IsSwitchInputActive(InputActions.SecondaryAction);
             if (primaryActivate)
             {
                 DoPrimaryActivate();
@@ -59,17 +59,17 @@ namespace PelrabexXna
                 UseBomb();
             }
 
-            if (InputMap.IsSwitchInputActive(InputActions.ToggleDelaySolve))
+            if (InputMap.IsSwitchInputActive(InputActions.DelaySolves))
             {
                 ToggleDelaySolving();
             }
 
-            if (InputMap.IsSwitchInputActive(InputActions.CallAirstrike))
+            if (InputMap.IsSwitchInputActive(InputActions.UseAirstrike))
             {
                 UseAirstrike();
             }
 
-            if (InputMap.IsSwitchInputActive(InputActions.StopTime))
+            if (InputMap.IsSwitchInputActive(InputActions.UseTimeStop))
             {
                 UseTimeStop();
             }

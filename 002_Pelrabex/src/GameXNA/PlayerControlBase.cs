@@ -12,7 +12,6 @@ using SelbeVan.Xna.Particles;
 
 using Pelrabex;
 using PelrabexXna;
-using PelrabexXna.Input;
 
 namespace PelrabexXna
 {
@@ -168,7 +167,7 @@ namespace PelrabexXna
         public void DrawPlayerControl(Matrix transform)
         {
             // The first drawing happens with all the non additive drawing app.
-            SpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, transform);
+            SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, transform);
 
             m_ItemsBackgroundSprite.DrawSpriteDuringSpriteBatch(SpriteBatch);
 
@@ -191,7 +190,7 @@ namespace PelrabexXna
             SpriteBatch.End();            
 
             // Do the second drawing that contains the additive pieces
-            SpriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.None, transform);
+            SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null, null, transform);
 
             for (int i = 0; i < m_ParticleSystems.Count; i++)
             {
@@ -220,7 +219,7 @@ namespace PelrabexXna
             Logs.GameView.Info("{0}: Primary Action", m_TimeAlive.TotalMilliseconds);
 
             OnPrimaryAction();
-            GameBoardControl.ActivateSelector(PieceActivationType.PrimaryActivation);
+            GameBoardControl.ActivateSelector(PieceActivationType.Primary);
         }
 
         protected void DoSecondaryActivate()
@@ -228,7 +227,7 @@ namespace PelrabexXna
             Logs.GameView.Info("{0}: Secondary Action", m_TimeAlive.TotalMilliseconds);
 
             OnSecondaryAction();
-            GameBoardControl.ActivateSelector(PieceActivationType.SecondaryActivation);
+            GameBoardControl.ActivateSelector(PieceActivationType.Secondary);
         }
 
         protected void ToggleDelaySolving()

@@ -29,14 +29,14 @@ namespace PelrabexXna
             {
                 m_Delay = TimeSpan.Zero;
 
-                bool addHint = InputMap.IsSwitchInputActive(InputActions.AddHelpDialog);
+                bool addHint = InputMap.IsSwitchInputActive(InputActions.SetMarker);
                 if (addHint)
                 {
                     AddDelayAction();
                     m_ActionScript.AddGameAction(new GameAction(ActionType.ShowInfoDialog, "blankDlg"));
                 }
 
-                bool endGameButton = InputMap.IsSwitchInputActive(InputActions.EndRecordGame);
+                bool endGameButton = InputMap.IsSwitchInputActive(InputActions.EndRecording);
                 if (endGameButton)
                 {
                     AddDelayAction();

@@ -141,7 +141,7 @@ namespace PelrabexXna
                 // load the fonts
                 this.spriteBatch = new SpriteBatch(this.m_GraphicsDevice);
                 this.spriteFont  = this.m_ContentManager.Load<SpriteFont>("MenuFont");
-                this.bigFont     = this.m_ContentManager.Load<SpriteFont>("Bigfont");
+                this.bigFont     = this.m_ContentManager.Load<SpriteFont>("BigFont");
 
                 // load the countdown control
                 this.m_CountdownControl = new CountdownControl(3);
@@ -251,7 +251,7 @@ namespace PelrabexXna
         {
             if (this.CanResumeGame)
             {
-                this.GameEngine.CurrentGameState = GameState.InProgress;
+                this.GameEngine.CurrentGameState = GameState.InGame;
 
                 // resume sounds
                 if (this.m_InfoDlg == null)
@@ -305,7 +305,7 @@ namespace PelrabexXna
             m_InfoDlg.EnqueueAnimation( slideInOpacityAnim );
 
             // update so it is spatialially in the right place
-            m_InfoDlg.Update( new GameTime( TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero ) );
+            m_InfoDlg.Update( new GameTime( TimeSpan.Zero, TimeSpan.Zero ) );
 
             // play the "go" sounds
             GameContext.Audio.PlaySound( "CountdownGo" );

@@ -366,7 +366,7 @@ namespace PelrabexXna
                 {
                     this.m_InfoDlg.Update( gameTime );
 
-                    if ( InputManager.MenuMapping.IsSwitchInputActive( InputActions.Cancel ) )
+                    if ( InputManager.MenuMapping.IsSwitchInputActive( InputActions.SecondaryAction ) )
                     {
                         DismissInfoDialog();
                     }
@@ -409,7 +409,7 @@ namespace PelrabexXna
             else if ( this.IsCongratulating || this.IsGameOver )
             {
                 // if we're done congratulating or the game is over, continue to high score
-                if ( ! this.IsFading && InputManager.MenuMapping.IsSwitchInputActive( InputActions.Cancel ) )
+                if ( ! this.IsFading && InputManager.MenuMapping.IsSwitchInputActive( InputActions.SecondaryAction ) )
                 {
                     this.StartFadeDown(); // this causes us to switch to exit the screen, eventually
                     return;
@@ -430,7 +430,7 @@ namespace PelrabexXna
         protected virtual bool OnCheckingForPause()
         {
             // see if pause was pressed
-            if ( InputManager.MenuMapping.IsSwitchInputActive( InputActions.Pause ) )
+            if ( InputManager.MenuMapping.IsSwitchInputActive( InputActions.ShowOptions ) )
             {
                 this.SwitchToPausedScreen();
                 return true;
@@ -529,7 +529,7 @@ namespace PelrabexXna
             m_LevelBackground.Draw(matrix);
 
             // draw header / footer
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, matrix);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, matrix);
             this.m_Footer.DrawSpriteDuringSpriteBatch( this.spriteBatch );
             this.m_Header.DrawSpriteDuringSpriteBatch( this.spriteBatch );
             this.DrawNextRankText();
@@ -552,7 +552,7 @@ namespace PelrabexXna
             // draw the status dialog
             if ( this.m_InfoDlg != null )
             {
-                this.spriteBatch.Begin( SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, playerMatrix );
+                this.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, playerMatrix );
                 m_InfoDlg.DrawDuringSpriteBatch( this.spriteBatch );
                 this.spriteBatch.End();                
             }
@@ -560,7 +560,7 @@ namespace PelrabexXna
             // draw the countdown
             if ( m_CountdownControl.IsActive )
             {
-                this.spriteBatch.Begin( SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, playerMatrix );
+                this.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, playerMatrix );
                 m_CountdownControl.DrawDuringSpriteBatch( this.spriteBatch );
                 this.spriteBatch.End();
             }
@@ -569,11 +569,7 @@ namespace PelrabexXna
             if (this.IsGameOver || this.IsCongratulating)
             {
                 // Draw the game over sprite 
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, matrix);
-
-                // setup texture addressing to wrap
-                m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-                m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, matrix);
 
                 this.m_GameOverBackground.DrawSpriteDuringSpriteBatch( this.spriteBatch );
                 this.m_GameDoneLogo.DrawSpriteDuringSpriteBatch( this.spriteBatch );
@@ -583,7 +579,7 @@ namespace PelrabexXna
             // Draw the joystick disconnected dialog
             if (this.m_JoystickDisconnected)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, playerMatrix);
+                spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, playerMatrix);
                 this.m_JoystickDisconnectedMenu.DrawDuringSpriteBatch(spriteBatch);
                 spriteBatch.End();
             }
@@ -591,10 +587,7 @@ namespace PelrabexXna
             // fade in / out effect
             if (this.IsFading)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, matrix);
-                // setup texture addressing to wrap
-                m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-                m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, matrix);
                 this.m_BlackSprite.DrawSpriteDuringSpriteBatch(spriteBatch);
                 spriteBatch.End();
             }

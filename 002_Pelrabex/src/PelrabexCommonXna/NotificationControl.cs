@@ -6,7 +6,6 @@ using Pelrabex;
 using Microsoft.Xna.Framework.Graphics;
 using SelbeVan.Xna;
 using SelbeVan.Xna.Particles;
-using SelbeVan.Xna.Facades;
 using SelbeVan.Common;
 
 namespace PelrabexXna

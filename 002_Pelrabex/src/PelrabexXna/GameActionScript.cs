@@ -58,7 +58,7 @@ namespace PelrabexXna
                     GameAction curAction = m_ScriptActions[0];
                     m_ScriptActions.RemoveAt(0);
 
-                    if (curAction.Action == ActionType.Delay)
+                    if (curAction.Action == ActionType.TimeElapseDelay)
                     {
                         m_TimeTillNextAction += TimeSpan.FromTicks(int.Parse(curAction.Param));
                     }
@@ -149,7 +149,7 @@ namespace PelrabexXna
                 }
 
             }
-            script.UpdateGameActionScript(new GameTime(TimeSpan.FromTicks(1), TimeSpan.FromTicks(1), TimeSpan.FromTicks(1), TimeSpan.FromTicks(1)));
+            script.UpdateGameActionScript(new GameTime(TimeSpan.FromTicks(1), TimeSpan.FromTicks(1)));
             return script;
         }
 

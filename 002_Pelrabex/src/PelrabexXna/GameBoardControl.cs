@@ -303,7 +303,7 @@ namespace PelrabexXna
 
         private void DestroyPieceCore(GamePieceControl piece, int X, int Y)
         {
-            if (piece.Piece.AttachedItem != PowerUpEnum.NoItem)
+            if (piece.Piece.AttachedItem != PowerUpEnum.None)
             {
                 PelrabexGame.Audio.PlaySound("GotItem");
                 switch (piece.Piece.AttachedItem)
@@ -311,7 +311,7 @@ namespace PelrabexXna
                     case PowerUpEnum.Bomb:
                         AddItemSprite(GameContext.Resources.GetResource<Animatable2DConfig>("BombItem"), X, Y);
                         break;
-                    case PowerUpEnum.AirStrike:
+                    case PowerUpEnum.Airstrike:
                         AddItemSprite(GameContext.Resources.GetResource<Animatable2DConfig>("AirstrikeItem"), X, Y);
                         break;
                     case PowerUpEnum.TimeStop:
@@ -589,7 +589,7 @@ namespace PelrabexXna
 
                 if (oldX != m_PieceSelector.BoardPosX || oldY != m_PieceSelector.BoardPosY)
                 {
-                    Vector2Animation anim = new Vector2Animation(GetCommandPiecePosFromBoardPos(oldX, oldY), GetCommandPiecePosFromBoardPos(m_PieceSelector.BoardPosX, m_PieceSelector.BoardPosY), MoveAnimationDelay, AnimPlayEnum.PlayOnce, AnimPropertyEnum.Position);
+                    Vector2Animation anim = new Vector2Animation(GetCommandPiecePosFromBoardPos(oldX, oldY), GetCommandPiecePosFromBoardPos(m_PieceSelector.BoardPosX, m_PieceSelector.BoardPosY), MoveAnimationDelay, AnimPlayEnum.Once, AnimPropertyEnum.Position);
                     anim.AnimationFinished += new EventHandler<EventArgs>(SelectorMoveAnim_AnimationFinished);
                     m_PieceSelector.EnqueueAnimation(anim);
                     m_SelectorMoving = true;
@@ -612,11 +612,11 @@ namespace PelrabexXna
                 {
                     CommandPieceControl activiatedPiece = query.Single();
 
-                    if (activationType == PieceActivationType.Clockwise)
+                    if (activationType == PieceActivationType.Primary)
                     {
                         activiatedPiece.RotateClockwise();
                     }
-                    else if (activationType == PieceActivationType.CounterClockwise)
+                    else if (activationType == PieceActivationType.Secondary)
                     {
                         activiatedPiece.RotateCounterClockwise();
                     }

@@ -74,7 +74,7 @@ namespace PelrabexXna
         public override void OnDraw()
         {
             base.OnDraw();
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.CreateScale(m_ScaleFactor));
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null, Matrix.CreateScale(m_ScaleFactor));
             m_Logo.DrawSpriteDuringSpriteBatch(spriteBatch);
             spriteBatch.End();
         }

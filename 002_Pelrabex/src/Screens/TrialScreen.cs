@@ -127,7 +127,7 @@ namespace PelrabexXna
                     if (Guide.IsTrialMode == true)
                     {
                         if (m_CanShowMarketPlace == true &&
-                            (InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Accept) == true || InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Close) == true))
+                            (InputManager.MenuMapping.IsSwitchInputActive(InputActions.PrimaryAction) == true || InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Close) == true))
                         {
                             PlayerIndex playerIndex = InputManager.MenuMapping.LastPlayerIndexInput;
                             bool canAccess = false;
@@ -157,16 +157,16 @@ namespace PelrabexXna
                                 GameContext.Audio.PlaySound("ItemNotAvailable");
                             }
                         }
-                        else if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Back) == true)
+                        else if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.SecondaryAction) == true)
                         {
                             StartFadeDown();
                         }
                     }
                     else
                     {
-                        if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Accept) == true ||
+                        if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.PrimaryAction) == true ||
                             InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Close) == true ||
-                            InputManager.MenuMapping.IsSwitchInputActive(InputActions.Menu_Back) == true)
+                            InputManager.MenuMapping.IsSwitchInputActive(InputActions.SecondaryAction) == true)
                         {
                             if (GameContext.GameScreenManager.GoBackToPreviousScreen() == false)
                             {
@@ -208,9 +208,7 @@ namespace PelrabexXna
         public override void OnDraw()
         {
             base.OnDraw();
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.CreateScale(m_ScaleFactor));
-            m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale(m_ScaleFactor));
             m_Background.DrawSpriteDuringSpriteBatch(spriteBatch);
             m_ExitLabel.DrawDuringSpriteBatch(spriteBatch);
             if (m_BuyLabel != null)

@@ -318,7 +318,7 @@ namespace SelbeVan.Xna
 				byte r = XmlHelpers.ParseByteToken(values[0].Trim());
 				byte g = XmlHelpers.ParseByteToken(values[1].Trim());
 				byte b = XmlHelpers.ParseByteToken(values[2].Trim());
-				return new Color(r, g, b, 255);
+				return new Color(r, g, b, (byte)255);
 			}
 			else
 			{

@@ -153,7 +153,7 @@ namespace PelrabexXna
                     InputManager.CheckAllControllersForInput();
                 }
 
-                if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.Accept))
+                if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.PrimaryAction))
                 {
                     if (m_NameEnterControl.IsEnabled)
                     {
@@ -175,8 +175,8 @@ namespace PelrabexXna
 
                     bool b1;
                     bool b2;
-                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.Cancel, out b1);
-                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.Pause, out b2);
+                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.SecondaryAction, out b1);
+                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.ShowOptions, out b2);
                     if (b1||b2)
                     {
                         StartFadeDown();
@@ -248,9 +248,7 @@ namespace PelrabexXna
 
             Vector2 location = new Vector2(550, 330);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Matrix.CreateScale( m_ScaleFactor));
-            m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale( m_ScaleFactor));
 
             m_Background.DrawSpriteDuringSpriteBatch(spriteBatch);
 
@@ -287,9 +285,7 @@ namespace PelrabexXna
 
             if (IsFading)
             {
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, Matrix.CreateScale(m_ScaleFactor));
-                m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-                m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+                spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale(m_ScaleFactor));
 
                 m_BlackSprite.DrawSpriteDuringSpriteBatch(spriteBatch);
 

@@ -127,7 +127,7 @@ namespace PelrabexXna
 						newPos	= new Vector2(posAnim.EndingValue.X, posAnim.EndingValue.Y - 85);
 					}
 					
-					Vector2Animation animMove	= new Vector2Animation(currPos, newPos, 500);
+					Vector2Animation animMove	= new Vector2Animation(currPos, newPos, 500, AnimPlayEnum.Once, AnimPropertyEnum.Position);
 					m_PieceControls[x].EnqueueAnimation (animMove);
 				}
 			}

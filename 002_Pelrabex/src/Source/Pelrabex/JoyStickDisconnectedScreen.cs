@@ -49,7 +49,7 @@ namespace PelrabexXna
 			base.OnDraw ();
 			
 			Matrix matrix = Matrix.CreateScale(m_ScaleFactor);
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None, matrix);
+			spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null, matrix);
 			spriteBatch.DrawString(spriteFont, "Please connect a joystick.", offset, Color.Yellow);
 			spriteBatch.End();
 		}

@@ -102,7 +102,7 @@ namespace PelrabexXna
 		{
 			base.OnDraw ();
 			
-			GameTime gt	= new GameTime(TimeSpan.FromMilliseconds(16), TimeSpan.FromMilliseconds(16), TimeSpan.FromMilliseconds(16), TimeSpan.FromMilliseconds(16));
+			GameTime gt	= new GameTime(TimeSpan.FromMilliseconds(16), TimeSpan.FromMilliseconds(16));
 			m_TimeSinceLastPieceAdded	+= gt.ElapsedGameTime;
 			if (m_TimeSinceLastPieceAdded > TimeSpan.FromMilliseconds(500))
 			{				
@@ -119,7 +119,7 @@ namespace PelrabexXna
 			
 			m_LoadingText.Update (gt);
 		
-			m_Batch.Begin(SpriteBlendMode.AlphaBlend);
+			m_Batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			for (int x = 0; x < m_Pieces.Count; x++)
 			{
 				m_Pieces[x].DrawSpriteDuringSpriteBatch(m_Batch);
@@ -158,13 +158,13 @@ namespace PelrabexXna
 			piece.LoadContent(m_ContentManager);
 			piece.Scale	= new Vector2(0.55f);
 			
-			IAnimation moveAnim	= new Vector2Animation(new Vector2(ChompoYPos, ChompoYPos+10), new Vector2(950, ChompoYPos+10), 3000);			
+			IAnimation moveAnim	= new Vector2Animation(new Vector2(ChompoYPos, ChompoYPos+10), new Vector2(950, ChompoYPos+10), 3000, AnimPlayEnum.Once, AnimPropertyEnum.Position);			
 			moveAnim.AnimationFinished	+= (o, a) => {
 				m_Pieces.Remove(piece);
 			};
 			
 			piece.EnqueueAnimation(moveAnim);
-			piece.EnqueueAnimation(new ByteAnimation(0, 255, 300, AnimPlayEnum.Once, AnimPropertyEnum.ColorA));
+			piece.EnqueueAnimation(new ByteAnimation(0, 255, 300, AnimPlayEnum.Once, AnimPropertyEnum.Opacity));
 			
 			
 			m_Pieces.Add(piece);
@@ -174,7 +174,7 @@ namespace PelrabexXna
 		{
 			try
 			{
-				var xDoc 	= XDocument.Load("Resources\\preloadAssets.xml");
+				var xDoc 	= XDocument.Load("Resources/preloadAssets.xml");
 				List<string> assets = new List<string>();
 				var assetElements = xDoc.Root.Descendants("Asset");
 				lock(m_SyncObj)

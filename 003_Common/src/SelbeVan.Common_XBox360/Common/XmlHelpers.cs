@@ -5,13 +5,13 @@ using System.Globalization;
 
 namespace SelbeVan.Common
 {
-    public class XmlHelpers
+    public static class XmlHelpers
     {
         // Used to seperate low and high values.  :hardcoded:
         const char SpreadDelimiter = ':';
         private static INumStream s_Randomizer;
 
-        public static float GetRequiredFloatAttribute(XElement node, string attrName)
+        public static float GetRequiredFloatAttribute(this XElement node, string attrName)
         {
             XAttribute attr = node.Attribute(attrName);
             if (attr == null)
@@ -20,12 +20,12 @@ namespace SelbeVan.Common
             return ParseFloatToken(attr.Value);
         }
 
-        public static float GetFloatAttribute(XElement node, string attrName)
+        public static float GetFloatAttribute(this XElement node, string attrName)
         {
             return GetFloatAttribute(node, attrName, 0.0f);
         }
 
-        public static float GetFloatAttribute(XElement node, string attrName, float defaultValue)
+        public static float GetFloatAttribute(this XElement node, string attrName, float defaultValue)
         {
             XAttribute attr = node.Attribute(attrName);
 
@@ -44,7 +44,7 @@ namespace SelbeVan.Common
             return defaultValue;           
         }
 
-        public static int GetRequiredIntAttribute(XElement node, string attrName)
+        public static int GetRequiredIntAttribute(this XElement node, string attrName)
         {
             XAttribute attr = node.Attribute(attrName);
             if (attr == null)
@@ -53,12 +53,12 @@ namespace SelbeVan.Common
             return ParseIntToken(attr.Value);
         }
 
-        public static int GetIntAttribute(XElement node, string attrName)
+        public static int GetIntAttribute(this XElement node, string attrName)
         {
             return GetIntAttribute(node, attrName, 0);
         }
 
-        public static int GetIntAttribute(XElement node, string attrName, int defaultValue)
+        public static int GetIntAttribute(this XElement node, string attrName, int defaultValue)
         {
             XAttribute attr = node.Attribute(attrName);
 
@@ -77,7 +77,7 @@ namespace SelbeVan.Common
             return defaultValue;
         }
 
-        public static bool GetRequiredBoolAttribute(XElement node, string attrName)
+        public static bool GetRequiredBoolAttribute(this XElement node, string attrName)
         {
             XAttribute attr = node.Attribute(attrName);
             if (attr == null)
@@ -86,12 +86,12 @@ namespace SelbeVan.Common
             return bool.Parse(attr.Value);
         }
 
-        public static bool GetBoolAttribute(XElement node, string attrName)
+        public static bool GetBoolAttribute(this XElement node, string attrName)
         {
             return GetBoolAttribute(node, attrName, false);
         }
 
-        public static bool GetBoolAttribute(XElement node, string attrName, bool defaultValue)
+        public static bool GetBoolAttribute(this XElement node, string attrName, bool defaultValue)
         {
             XAttribute attr = node.Attribute(attrName);
 
@@ -110,7 +110,7 @@ namespace SelbeVan.Common
             return defaultValue;
         }
 
-        public static byte GetRequiredByteAttribute(XElement node, string attrName)
+        public static byte GetRequiredByteAttribute(this XElement node, string attrName)
         {
             XAttribute attr = node.Attribute(attrName);
             if (attr == null)
@@ -119,12 +119,12 @@ namespace SelbeVan.Common
             return ParseByteToken(attr.Value);
         }
 
-        public static byte GetByteAttribute(XElement node, string attrName)
+        public static byte GetByteAttribute(this XElement node, string attrName)
         {
             return GetByteAttribute(node, attrName, 0);
         }
 
-        public static byte GetByteAttribute(XElement node, string attrName, byte defaultValue)
+        public static byte GetByteAttribute(this XElement node, string attrName, byte defaultValue)
         {
             XAttribute attr = node.Attribute(attrName);
 
@@ -143,7 +143,7 @@ namespace SelbeVan.Common
             return defaultValue;
         }
 
-        public static string GetRequiredStringAttribute(XElement node, string attrName)
+        public static string GetRequiredStringAttribute(this XElement node, string attrName)
         {
             XAttribute attr = node.Attribute(attrName);
             if (attr == null)
@@ -152,12 +152,12 @@ namespace SelbeVan.Common
             return attr.Value;
         }
 
-        public static string GetStringAttribute(XElement node, string attrName)
+        public static string GetStringAttribute(this XElement node, string attrName)
         {
             return GetStringAttribute(node, attrName, string.Empty);
         }
 
-        public static string GetStringAttribute(XElement node, string attrName, string defaultValue)
+        public static string GetStringAttribute(this XElement node, string attrName, string defaultValue)
         {
             XAttribute attr = node.Attribute(attrName);
 

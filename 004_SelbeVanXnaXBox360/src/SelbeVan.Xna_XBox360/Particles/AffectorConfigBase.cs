@@ -21,5 +21,10 @@ namespace SelbeVan.Xna.Particles
 			Lifetime = XmlHelpers.GetStringAttribute(node, "lifeTimeMS", "-1");
 			DisplayName = XmlHelpers.GetStringAttribute(node, "displayName");
 		}
+
+		public virtual ParticleAffectorBase CreateAffectorFromConfig()
+		{
+			return null;
+		}
 	}
 }

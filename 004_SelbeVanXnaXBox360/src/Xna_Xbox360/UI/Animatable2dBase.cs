@@ -112,7 +112,7 @@ namespace SelbeVan.Xna
 
             // we register the animation to dequeue itself when finished,
             // to conserve memory.
-            if (anim.PlayType == PlayTypeEnum.Event)
+            if (anim.PlayType == AnimPlayEnum.Once)
             {
                 if (autoDequeue)
                     anim.AnimationFinished += new EventHandler<EventArgs>(QueuedAnim_AnimationFinished);
@@ -197,7 +197,7 @@ namespace SelbeVan.Xna
 
                 case AnimPropertyEnum.Position:
                     Vector2Animation vec2Position = (Vector2Animation)animation;
-                    if (vec2Position.UpdateType == UpdateTypeEnum.Absolute)
+                    if (vec2Position.UpdateType == AnimPropertyUpdateTypeEnum.Absolute)
                     {
                         Position = vec2Position.CurrentValue;
                     }
@@ -211,7 +211,7 @@ namespace SelbeVan.Xna
 
                 case AnimPropertyEnum.Opacity:
                     ByteAnimation byteOpacity = (ByteAnimation)animation;
-                    if (byteOpacity.UpdateType == UpdateTypeEnum.Absolute)
+                    if (byteOpacity.UpdateType == AnimPropertyUpdateTypeEnum.Absolute)
                     {
                         Opacity = byteOpacity.CurrentValue;
                     }
@@ -223,7 +223,7 @@ namespace SelbeVan.Xna
 
                 case AnimPropertyEnum.Color:
                     ColorAnimation colorValue = (ColorAnimation)animation;
-                    if (colorValue.UpdateType == UpdateTypeEnum.Absolute)
+                    if (colorValue.UpdateType == AnimPropertyUpdateTypeEnum.Absolute)
                     {
                         Color = colorValue.CurrentValue;
                     }
@@ -235,7 +235,7 @@ namespace SelbeVan.Xna
 
                 case AnimPropertyEnum.Rotation:
                     FloatAnimation rotValue = (FloatAnimation)animation;
-                    if (rotValue.UpdateType == UpdateTypeEnum.Absolute)
+                    if (rotValue.UpdateType == AnimPropertyUpdateTypeEnum.Absolute)
                     {
                         Rotation = rotValue.CurrentValue;
                     }
@@ -247,7 +247,7 @@ namespace SelbeVan.Xna
 
                 case AnimPropertyEnum.Scale:
                     Vector2Animation vec2Scale = (Vector2Animation)animation;
-                    if (vec2Scale.UpdateType == UpdateTypeEnum.Absolute)
+                    if (vec2Scale.UpdateType == AnimPropertyUpdateTypeEnum.Absolute)
                     {
                         Scale = vec2Scale.CurrentValue;
                     }

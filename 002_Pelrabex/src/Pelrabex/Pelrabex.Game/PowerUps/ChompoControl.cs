@@ -53,7 +53,7 @@ namespace PelrabexXna
 
         void OnChompoDone(object sender, System.EventArgs e)
         {
-            m_ChompoSprite.DequeueAnimation(AnimPropertyEnum.DestPosition);
+            m_ChompoSprite.DequeueAnimation(AnimPropertyEnum.Position);
             m_SpriteAnim.AnimationFinished -= OnChompoPosAnimDone;
             m_SpriteAnim.AnimationFinished += OnLastPosAnimDone;
 
@@ -68,7 +68,7 @@ namespace PelrabexXna
 
             m_SpriteAnim.InitializeAnimation(
                 currentPos, goalPos, 0, 500, 
-                AnimPlayEnum.Once, 0, AnimPropertyEnum.DestPosition, AnimPropertyUpdateTypeEnum.Replace);
+                AnimPlayEnum.Once, 0, AnimPropertyEnum.Position, AnimPropertyUpdateTypeEnum.Absolute);
 
             m_ChompoSprite.EnqueueAnimation(m_SpriteAnim);
 
@@ -160,7 +160,7 @@ namespace PelrabexXna
         private void SetupPosAnimForSprite(int sx, int sy, int dx, int dy)
         {
 
-            m_ChompoSprite.DequeueAnimation(AnimPropertyEnum.DestPosition);
+            m_ChompoSprite.DequeueAnimation(AnimPropertyEnum.Position);
 
             float offsetY = 0 - (m_ChompoSprite.ScaledHeight / 4f);
 
@@ -170,7 +170,7 @@ namespace PelrabexXna
             Vector2 end = m_PlayerCtrl.GameBoardControl.GetCommandPiecePosFromBoardPos(dx, dy);
             end.Y = end.Y + offsetY;
 
-            m_SpriteAnim.InitializeAnimation(start, end, 0, 300, AnimPlayEnum.Once, 0, AnimPropertyEnum.DestPosition, AnimPropertyUpdateTypeEnum.Replace);
+            m_SpriteAnim.InitializeAnimation(start, end, 0, 300, AnimPlayEnum.Once, 0, AnimPropertyEnum.Position, AnimPropertyUpdateTypeEnum.Absolute);
 
             m_ChompoSprite.EnqueueAnimation(m_SpriteAnim, 0, false);
             m_ChompoSprite.UpdateSprite(new GameTime());

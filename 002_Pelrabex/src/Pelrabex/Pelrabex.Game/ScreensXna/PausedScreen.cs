@@ -47,7 +47,7 @@ namespace PelrabexXna
             // Create a new SpriteBatch, which can be used to draw textures.
             spriteBatch = new SpriteBatch(m_GraphicsDevice);
 
-            spriteFont = m_ContentManager.Load<SpriteFont>("Bigfont");
+            spriteFont = m_ContentManager.Load<SpriteFont>("BigFont");
             m_MenuStack = new MenuStack();
             m_MenuStack.Font = spriteFont;
 
@@ -64,7 +64,7 @@ namespace PelrabexXna
 
         public override void OnUpdate(GameTime gameTime)
         {
-            if (!InputManager.IsPlayerExplicitlyMapped(PlayerId.One))
+            if (!InputManager.IsPlayerExplicitlyMapped(0))
             {
                 InputManager.CheckAllControllersForInput();
             }
@@ -81,10 +81,7 @@ namespace PelrabexXna
         {
             base.OnDraw();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.CreateScale(m_ScaleFactor));
-
-            m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale(m_ScaleFactor));
 
             TitleScreen.SharedBackground.DrawSpriteDuringSpriteBatch(spriteBatch);
             m_MenuStack.DrawDuringSpriteBatch(spriteBatch);

@@ -70,7 +70,7 @@ namespace PelrabexXna
                   UIControl dialog = UIControlLoader.GetControl(action.Param, m_Font, true);
                   if (dialog != null)
                   {
-                    dialog.Update(new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero));
+                    dialog.Update(new GameTime(TimeSpan.Zero, TimeSpan.Zero));
                     DoShowInfoDialog((InfoDialog)dialog);
                   }
                 }

@@ -4,11 +4,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Chompo;
-using Chompo.Sprites;
 using SelbeVan.Xna.Input;
 using SelbeVan.Xna.Particles;
-using SelbeVan.Xna.Gui;
 
 using Microsoft.Xna.Framework.GamerServices;
 
@@ -57,7 +54,7 @@ namespace PelrabexXna
 
     public override void OnUpdate(GameTime gameTime)
     {
-      MenuInputMapping map = InputManager.MenuMapping;
+      InputMapping map = InputManager.MenuMapping;
 
       if (!IsFading)
       {
@@ -108,11 +105,7 @@ namespace PelrabexXna
     {
       base.OnDraw();
 
-      spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None,
-          Matrix.CreateScale(m_ScaleFactor));
-
-      m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-      m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+      spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale(m_ScaleFactor));
 
       m_Background.DrawSpriteDuringSpriteBatch(spriteBatch);
 

@@ -85,7 +85,7 @@ namespace PelrabexXna {
             #region Initialize Logs
             Logs.GameLogic.DisplayName = "PelrabexGame";
             Logs.GameView.DisplayName = "PelrabexXna";
-            Logs.SetAllLogsLevel(Log.Severity.Information);
+            Logs.SetAllLogsLevel(Log.Severity.Info);
             Log.ShowElapsedTime = true;
 
             #endregion

@@ -27,11 +27,11 @@ namespace PelrabexXna
             m_Sprite = SpriteLoader.CreateSprite(GameContext.Resources.GetResource<Animatable2DConfig>(piece.PieceName));
             switch (piece.AttachedItem)
             {
-                case PowerUpEnum.RandomizePowerUp:
+                case PowerUpEnum.Randomize:
                     this.AttachedSprite = SpriteLoader.CreateSprite(GameContext.Resources.GetResource<Animatable2DConfig>("RandomizeItem"));
                     this.AttachedSprite.LoadContent(GameContext.Content);
                     break;
-                case PowerUpEnum.AirstrikePowerUp:
+                case PowerUpEnum.LightningBolt:
                     this.AttachedSprite = SpriteLoader.CreateSprite("LightningBoltItem");
                     this.AttachedSprite.LoadContent(GameContext.Content);
                     break;
@@ -131,20 +131,20 @@ namespace PelrabexXna
                         {
                             switch (pieceType)
                             {
-                                case GamePieceEnum.BluePiece:
+                                case GamePieceEnum.Blue:
                                     em.AddParticleType(GameContext.Resources.GetResource<Animatable2DConfig>("BluePieceExplosionParticle"), WeightsDictionary.ProportionalWeightMarker);
                                     break;
-                                case GamePieceEnum.GreenPiece:
+                                case GamePieceEnum.Green:
                                     em.AddParticleType(GameContext.Resources.GetResource<Animatable2DConfig>("GreenPieceExplosionParticle"), WeightsDictionary.ProportionalWeightMarker);
                                     break;
-                                case GamePieceEnum.PurplePiece:
+                                case GamePieceEnum.Purple:
                                     em.AddParticleType(GameContext.Resources.GetResource<Animatable2DConfig>("PurplePieceExplosionParticle"), WeightsDictionary.ProportionalWeightMarker);
                                     break;
-                                case GamePieceEnum.RedPiece:
+                                case GamePieceEnum.Red:
                                 default:
                                     em.AddParticleType(GameContext.Resources.GetResource<Animatable2DConfig>("RedPieceExplosionParticle"), WeightsDictionary.ProportionalWeightMarker);
                                     break;
-                                case GamePieceEnum.YellowPiece:
+                                case GamePieceEnum.Yellow:
                                     em.AddParticleType(GameContext.Resources.GetResource<Animatable2DConfig>("YellowPieceExplosionParticle"), WeightsDictionary.ProportionalWeightMarker);
                                     break;
                             }
@@ -173,7 +173,7 @@ namespace PelrabexXna
         {
             Vector2Animation pieceMoveAnim;
             int gravityAnimLength = 200;
-            if (type == PieceMoveType.Spawn)
+            if (type == PieceMoveType.Randomize)
             {
                 gravityAnimLength = 500;
             }
@@ -182,12 +182,12 @@ namespace PelrabexXna
             {
                 RaiseDoneMovingEvent();
 
-                pieceMoveAnim = new Vector2Animation(Position, destinationBoardPosition, gravityAnimLength);
+                pieceMoveAnim = new Vector2Animation(Position, destinationBoardPosition, gravityAnimLength, AnimPlayEnum.Once, AnimPropertyEnum.Position);
                 
             }
             else
             {
-                pieceMoveAnim = new Vector2Animation(sourceBoardPosition, destinationBoardPosition, gravityAnimLength);
+                pieceMoveAnim = new Vector2Animation(sourceBoardPosition, destinationBoardPosition, gravityAnimLength, AnimPlayEnum.Once, AnimPropertyEnum.Position);
                 IsMoving = true;
             }
 

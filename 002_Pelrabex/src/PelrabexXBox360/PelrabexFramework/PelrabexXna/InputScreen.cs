@@ -59,9 +59,9 @@ namespace PelrabexXna
             bool backInput;
             bool simpleStartInput;
             bool simpleSelectInput;
-            InputManager.MenuMapping.IsSwitchInputActive(InputActions.Back, out backInput);
-            InputManager.MenuMapping.IsSwitchInputActive(InputActions.Select, out simpleSelectInput);
-            InputManager.MenuMapping.IsSwitchInputActive(InputActions.Start, out simpleStartInput);
+            InputManager.MenuMapping.IsSwitchInputActive(InputActions.SecondaryAction, out backInput);
+            InputManager.MenuMapping.IsSwitchInputActive(InputActions.PrimaryAction, out simpleSelectInput);
+            InputManager.MenuMapping.IsSwitchInputActive(InputActions.ShowOptions, out simpleStartInput);
 
             if (backInput || simpleSelectInput || simpleStartInput)
             {
@@ -80,10 +80,7 @@ namespace PelrabexXna
         {
             base.OnDraw();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.CreateScale(m_ScaleFactor));
-
-            m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale(m_ScaleFactor));
 
             m_Background.DrawSpriteDuringSpriteBatch(spriteBatch);
   

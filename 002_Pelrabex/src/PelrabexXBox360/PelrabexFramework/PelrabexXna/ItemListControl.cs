@@ -126,7 +126,7 @@ namespace PelrabexXna
 
             ItemListItem bombListItem = new ItemListItem(content, m_SpriteFont, "BombItem", "BButton", m_Items, PowerUpEnum.Bomb, bombItemPos);
 
-            ItemListItem timestopListItem = new ItemListItem(content, m_SpriteFont, "TimestopItem", "XButton", m_Items, PowerUpEnum.HaltTimer, timestopItemPos);
+            ItemListItem timestopListItem = new ItemListItem(content, m_SpriteFont, "TimestopItem", "XButton", m_Items, PowerUpEnum.TimeStop, timestopItemPos);
 
             ItemListItem airstrikeListItem = new ItemListItem(content, m_SpriteFont, "AirstrikeItem", "YButton", m_Items, PowerUpEnum.Airstrike, airstrikeItemPos);
 

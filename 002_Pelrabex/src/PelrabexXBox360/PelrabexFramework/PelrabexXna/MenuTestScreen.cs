@@ -55,10 +55,7 @@ namespace PelrabexXna
         {
             base.OnDraw();
           
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, Matrix.CreateScale(m_ScaleFactor));
-
-            m_GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            m_GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, SamplerState.LinearWrap, null, null, null, Matrix.CreateScale(m_ScaleFactor));
 
             m_MenuStack.DrawDuringSpriteBatch(spriteBatch);
       

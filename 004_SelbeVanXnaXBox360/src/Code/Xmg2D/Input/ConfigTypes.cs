@@ -35,6 +35,11 @@ namespace SelbeVan.Xna.Input
         Test2, //for debugging
         Test3, //for debugging
         Test4, //for debugging
+        Menu_Close,
+        Menu1,
+        Menu2,
+        Menu3,
+        ResetGame,
         NumActions //helps us know when we go too far with larger number
     }
 }

@@ -1,4 +1,5 @@
 using System.Xml.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SelbeVan.Common;
 

@@ -1,7 +1,6 @@
 using System;
 
 using SelbeVan.Common;
-using SelbeVan.Xna.UI;
 using SelbeVan.Xna.Input;
 
 using Microsoft.Xna.Framework;

@@ -286,14 +286,13 @@ namespace SelbeVan.Xna
         protected void CreateShaderTexture()
         {
             PresentationParameters pp = m_GraphicsDevice.PresentationParameters;
-            ShaderTexture = new ResolveTexture2D(
+            ShaderTexture = new RenderTarget2D(
                 m_GraphicsDevice,
                 pp.BackBufferWidth, 
                 pp.BackBufferHeight,
-                1,
-                pp.BackBufferFormat);
-            // Prepare the ShaderTexture to grab
-            m_GraphicsDevice.ResolveBackBuffer(ShaderTexture);
+                false,
+                pp.BackBufferFormat,
+                pp.DepthStencilFormat);
         }
 
         /// <summary>
@@ -375,20 +374,17 @@ namespace SelbeVan.Xna
         {
             if (CurrentScreen != null)
             {
+                m_GraphicsDevice.SetRenderTarget(ShaderTexture);
                 CurrentScreen.Draw();
+                m_GraphicsDevice.SetRenderTarget(null);
 
-                m_GraphicsDevice.ResolveBackBuffer(ShaderTexture);
                 m_ScreenSpriteBatch.Begin(
-                    SpriteBlendMode.None, 
-                    SpriteSortMode.Deferred, 
-                    SaveStateMode.None);
-
-                brightnessControlEffect.Begin();
-                brightnessControlEffect.CurrentTechnique.Passes[0].Begin();
+                    SpriteSortMode.Immediate, 
+                    BlendState.Opaque, 
+                    null, null, null,
+                    brightnessControlEffect);
                     m_ScreenSpriteBatch.Draw(ShaderTexture, Vector2.Zero, Color.White);
                 m_ScreenSpriteBatch.End();
-                brightnessControlEffect.CurrentTechnique.Passes[0].End();
-                brightnessControlEffect.End();
             }
         }
         float brightness;
@@ -413,7 +409,7 @@ namespace SelbeVan.Xna
         private Effect brightnessControlEffect;
         EffectParameter contrastParam;
         EffectParameter brightnessParam;
-        private ResolveTexture2D ShaderTexture;
+        private RenderTarget2D ShaderTexture;
         SpriteBatch m_ScreenSpriteBatch;
         #endregion
     }

@@ -147,7 +147,7 @@ namespace SelbeVan.Xna.Input
         /// <param name="indices">The player indices to check for inputs.</param>
         public void UpdateMapping(GameTime gameTime, params PlayerIndex[] indices)
         {
-            int len = 19;
+            int len = (int)InputActions.NumActions;
             for (int i = 0; i < len; ++i)
             {
                 IEnumerable<IControlInput> mappings = this.GetMappings((InputActions)i);
@@ -166,7 +166,7 @@ namespace SelbeVan.Xna.Input
         /// </summary>
         public void ResetMapping()
         {
-            int len = 19;
+            int len = (int)InputActions.NumActions;
             for (int i = 0; i < len; ++i)
             {
                 IEnumerable<IControlInput> mappings = this.GetMappings((InputActions)i);

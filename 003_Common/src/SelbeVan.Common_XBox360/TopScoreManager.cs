@@ -49,6 +49,7 @@ namespace SelbeVan.Common
                 {
                     System.IO.StreamReader reader = new System.IO.StreamReader(scoreFile);
                     XDocument scoresDoc = XDocument.Load(reader);
+                    reader.Close();
                     LoadScores(scoresDoc);
                     m_ScoresLoaded = true;
                 }

@@ -57,6 +57,7 @@ namespace PelrabexXna
                 {
                     var sr = new StreamReader(ms);
                     var scores = XDocument.Load(sr);
+                    sr.Close();
                     LoadSettings(scores);
                 }
 

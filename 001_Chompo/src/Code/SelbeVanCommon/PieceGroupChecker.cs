@@ -290,13 +290,9 @@ namespace Pelrabex
 
         void SetSuperGroupPosAsEdgeHit(int i, int j, Dictionary<int, bool> superGroupsEdgeHit)
         {
-            var pgId = m_PieceVisitInfo[i, j].GroupID;
-            if (pgId != -1)
-            {
-                var superGroupId = m_SuperGroups[pgId];
-                if (superGroupId != -1)
-                    superGroupsEdgeHit[superGroupId] = true;
-            }
+            var superGroupId = m_SuperGroupVisitInfo[i, j].GroupID;
+            if (superGroupsEdgeHit.ContainsKey(superGroupId))
+                superGroupsEdgeHit[superGroupId] = true;
         }
 
         #endregion

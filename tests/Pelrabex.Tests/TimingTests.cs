@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using static Pelrabex.Tests.Games;
 
@@ -50,6 +51,29 @@ namespace Pelrabex.Tests
             Assert.Equal(1, changed);
             Assert.Equal(1, completed);
             Assert.Equal(0, ended);
+        }
+
+        [Theory]
+        [InlineData(DifficultyLevel.Easy, 2)]
+        [InlineData(DifficultyLevel.Normal, 3)]
+        [InlineData(DifficultyLevel.Hard, 3)]
+        public void EachShippedLevelSetPlaysThroughEveryLevel(DifficultyLevel difficulty, int levels)
+        {
+            var names = new List<string>();
+            bool completed = false;
+            var game = NewSinglePlayer(g =>
+            {
+                g.LevelChanged += (s, e) => names.Add(g.CurrentLevel.LevelName);
+                g.LevelSetCompleted += (s, e) => completed = true;
+            }, difficulty);
+
+            while (!completed && names.Count <= levels)
+            {
+                SetBoard(game.PlayerAt());
+                Run(game, 10);
+            }
+
+            Assert.Equal(Enumerable.Range(1, levels).Select(n => "Level " + n), names);
         }
     }
 }

@@ -12,11 +12,16 @@ namespace Pelrabex.Tests
     {
         public static readonly TimeSpan Frame = TimeSpan.FromMilliseconds(100);
 
+        static Games()
+        {
+            GameFiles.Load();
+        }
+
         public static SinglePlayerGame NewSinglePlayer(Action<SinglePlayerGame> subscribe = null,
             DifficultyLevel difficulty = DifficultyLevel.Easy)
         {
             var game = new SinglePlayerGame();
-            game.InitializeGameEngine(new RandomNumStream(11), new GameConfFactory(), difficulty);
+            game.InitializeGameEngine(new RandomNumStream(11), new PelrabexXna.XnaRenderGameFactory(), difficulty);
             subscribe?.Invoke(game);
             Start(game);
             return game;
@@ -25,7 +30,7 @@ namespace Pelrabex.Tests
         public static TwoPlayerGame NewTwoPlayer(Action<TwoPlayerGame> subscribe = null)
         {
             var game = new TwoPlayerGame();
-            game.InitializeGameEngine(new RandomNumStream(11), new GameConfFactory(), DifficultyLevel.Normal);
+            game.InitializeGameEngine(new RandomNumStream(11), new PelrabexXna.XnaRenderGameFactory(), DifficultyLevel.Normal);
             subscribe?.Invoke(game);
             Start(game);
             return game;

@@ -164,15 +164,15 @@ namespace PelrabexXna
 					PelrabexGame.Audio.PlaySound("PiecesDestroyedNormal");
 				}
 			}
-			else if (e.Item.ItemName.Equals("PowerUp/Bomb"))
+			else if (e.Item.ItemName.Equals("PowerUp/BombUsed"))
 			{
 				m_NotifierControl.QueueNote(new Note("Kaboom!", 150, TimeSpan.FromSeconds(5)));
 			}
-			else if (e.Item.ItemName.Equals("PowerUp/Airstrike"))
+			else if (e.Item.ItemName.Equals("PowerUp/AirstrikeUsed"))
 			{
 				m_NotifierControl.QueueNote(new Note("Bombs Away!!", 200, TimeSpan.FromSeconds(5)));
 			}
-			else if (e.Item.ItemName.Equals("PowerUp/Chompo"))
+			else if (e.Item.ItemName.Equals("PowerUp/ChompoAppeared"))
 			{
 				m_NotifierControl.QueueNote(new Note("Watch out! Here comes Chompo!", 250, TimeSpan.FromSeconds(5)));
 			}

@@ -297,8 +297,8 @@ namespace PelrabexXna
 
         private void OnLevelSetCompleted(object sender, EventArgs e)
         {
-            this.m_CongratsSprite = SpriteLoader.CreateSprite(GameContext.Resources.GetResource<Animatable2DConfig>("CongratulationsLogo"));
-            m_CongratsSprite.LoadContent(m_ContentManager);
+            this.m_GameDoneLogo = SpriteLoader.CreateSprite(GameContext.Resources.GetResource<Animatable2DConfig>("CongratulationsLogo"));
+            m_GameDoneLogo.LoadContent(m_ContentManager);
 
             PelrabexGame.Audio.StopGameSounds();
             PelrabexGame.Audio.PlaySound("Congratulations");

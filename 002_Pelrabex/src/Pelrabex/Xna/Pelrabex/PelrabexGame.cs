@@ -384,7 +384,7 @@ namespace PelrabexXna {
                     GameActionScript script = GameActionScript.LoadScriptFromFile(testScript);
                     script.GameScriptDone += (o, et) => {
                         GameContext.CommandMgr.ExecuteCommand("ShowScreen", "TitleScreen");
-                        GameContext.CommandMgr.ExecuteCommand("UnloadScreen", "SinglePlayerGame");
+                        GameContext.CommandMgr.ExecuteCommand("UnloadScreen", "SinglePlayerGameScreen");
                     };
                     ScriptedGameScreen gameScreen = new ScriptedGameScreen(script);
                     gameScreen.Difficulty = Pelrabex.DifficultyLevel.Normal;
@@ -419,7 +419,7 @@ namespace PelrabexXna {
                 #endregion
                 gameScript.GameScriptDone += (o, et) => {
                     GameContext.CommandMgr.ExecuteCommand("ShowScreen", "TopScoresScreen");
-                    GameContext.CommandMgr.ExecuteCommand("UnloadScreen", "SinglePlayerGame");
+                    GameContext.CommandMgr.ExecuteCommand("UnloadScreen", "SinglePlayerGameScreen");
                 };
 
                 ScriptedGameScreen gameScreen = new ScriptedGameScreen(gameScript);

@@ -7,28 +7,25 @@ namespace Pelrabex.Tests
 {
     public class CommandTests
     {
-        static CommandTests()
-        {
-            GameContext.Initialize(null, null);
-        }
-
+        // The commands are those the running game and its GameContext register.
         static void Select(string tag)
         {
-            new MenuItem { Tag = tag }.SelectItem();
+            RunningGame.Do(g => new MenuItem { Tag = tag }.SelectItem());
         }
 
         [Fact]
         public void AMenuTagRunsItsRegisteredCommandWithItsParameters()
         {
             var seen = new List<List<string>>();
-            GameContext.CommandMgr.RegisterCommand("TestStartGame", (s, e) => seen.Add(e.Params));
+            RunningGame.Do(g => GameContext.CommandMgr.RegisterCommand("TestStartGame", (s, e) => seen.Add(e.Params)));
 
             Select("cmd:TestStartGame(Normal,2)");
             Select("cmd:TestStartGame()");
 
             Assert.Equal(new[] { "Normal", "2" }, seen[0]);
             Assert.Equal(new[] { "" }, seen[1]);
-            Assert.NotNull(GameContext.CommandMgr.GetCommand("ShowScreen"));
+            foreach (string name in new[] { "ShowScreen", "UnloadScreen", "GotoPreviousScreen", "StartSinglePlayerGame", "StartTwoPlayerGame", "ExitGame", "ShowScriptedGame", "ShowAttractModeGame" })
+                Assert.NotNull(GameContext.CommandMgr.GetCommand(name));
         }
 
         [Fact]

@@ -8,24 +8,6 @@ using Xunit;
 
 namespace Pelrabex.Tests
 {
-    /// <summary>
-    /// Loads the shipped resource files into GameContext once, as PelrabexGame's static constructor does.
-    /// </summary>
-    public static class ShippedResources
-    {
-        static ShippedResources()
-        {
-            foreach (XElement file in XDocument.Load("resourcesConf.xml").Root.Descendants("ResourceFile"))
-            {
-                GameContext.Resources.LoadResourcesFromFile(file.Attribute("name").Value);
-            }
-        }
-
-        public static void Load()
-        {
-        }
-    }
-
     public class GameDataTests
     {
         // The ids the game's code asks for, by kind.
@@ -84,7 +66,7 @@ namespace Pelrabex.Tests
         [Fact]
         public void EveryResourceTheGameAsksForIsShippedAndLoads()
         {
-            ShippedResources.Load();
+            GameFiles.Load();
 
             foreach (string id in Animations)
             {
@@ -126,7 +108,7 @@ namespace Pelrabex.Tests
         [Fact]
         public void EveryDialogAMenuOpensIsShippedAndTheLevelSelectorsAreInThem()
         {
-            ShippedResources.Load();
+            GameFiles.Load();
 
             var items = XDocument.Load(Path.Combine("Resources", "menus.xml")).Root.Elements()
                 .Select(e => GameContext.Resources.GetResource<UIControlConfig>(e.Attribute("resID").Value))

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace Pelrabex.Tests
 {
+    [Collection("RunningGame")]
     public class BootTests
     {
         [Fact]

@@ -18,6 +18,10 @@ namespace Pelrabex.Tests
     {
         static readonly ConcurrentQueue<Action> s_Work;
         static readonly PelrabexGame s_Game;
+        static readonly TaskCompletionSource<Exception> s_Crash;
+
+        /// <summary>The screens the game has shown since it started, in order.</summary>
+        public static readonly ConcurrentQueue<string> ScreensShown = new ConcurrentQueue<string>();
 
         class FrameWork : GameComponent
         {
@@ -27,6 +31,12 @@ namespace Pelrabex.Tests
                 : base(game)
             {
                 m_Work = work;
+            }
+
+            public override void Initialize()
+            {
+                GameContext.GameScreenManager.OnScreenSwitched += (s, e) => ScreensShown.Enqueue(e.ScreenName);
+                base.Initialize();
             }
 
             public override void Update(GameTime gameTime)
@@ -42,6 +52,7 @@ namespace Pelrabex.Tests
             // The game's thread uses only these locals: RunningGame's statics wait for this constructor.
             var work = new ConcurrentQueue<Action>();
             var started = new TaskCompletionSource<PelrabexGame>();
+            var crash = new TaskCompletionSource<Exception>();
             var thread = new Thread(() =>
             {
                 try
@@ -56,11 +67,13 @@ namespace Pelrabex.Tests
                 catch (Exception e)
                 {
                     started.TrySetException(e);
+                    crash.SetResult(e);
                 }
             });
             thread.IsBackground = true;
             thread.Start();
             s_Work = work;
+            s_Crash = crash;
             s_Game = started.Task.GetAwaiter().GetResult();
         }
 
@@ -73,7 +86,10 @@ namespace Pelrabex.Tests
                 try { done.SetResult(work(s_Game)); }
                 catch (Exception e) { done.SetException(e); }
             });
-            if (Task.WhenAny(done.Task, Task.Delay(TimeSpan.FromSeconds(60))).Result != done.Task)
+            Task first = Task.WhenAny(done.Task, s_Crash.Task, Task.Delay(TimeSpan.FromSeconds(60))).Result;
+            if (first == s_Crash.Task)
+                throw new Exception("The game stopped", s_Crash.Task.Result);
+            if (first != done.Task)
                 throw new TimeoutException("The game ran no frame for a minute.");
             return done.Task.GetAwaiter().GetResult();
         }
@@ -99,9 +115,11 @@ namespace Pelrabex.Tests
             }
         }
 
+        /// <summary>Lets the game run the given time of its own, a frame being a sixtieth of a second.</summary>
         public static void RunFor(double seconds)
         {
-            Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            for (int frame = 0; frame < seconds * 60; frame++)
+                On(g => true);
         }
     }
 }

@@ -1,0 +1,148 @@
+using System;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using PelrabexXna;
+using SelbeVan.Xna;
+using SelbeVan.Xna.Input;
+using Xunit;
+
+namespace Pelrabex.Tests
+{
+    /// <summary>An input that reads as pressed at the next time the game samples it, and only then.</summary>
+    public class PressedInput : ISwitchControlInput
+    {
+        bool m_Pending;
+        bool m_Sampled;
+        public bool SampledValue { get { return m_Sampled; } }
+        public TimeSpan SamplingPeriod { get; set; }
+        public bool CheckInput(GameTime gameTime, params PlayerIndex[] indices)
+        {
+            m_Sampled = m_Pending;
+            m_Pending = false;
+            return m_Sampled;
+        }
+        public bool IsReady { get { return true; } }
+        public PlayerIndex LastPlayerIndexInput { get { return PlayerIndex.One; } }
+        public void ResetInput() { m_Sampled = false; }
+        public IControlInput CloneInput() { return this; }
+
+        /// <summary>Presses the action on the mapping once, and lets the game take it in.</summary>
+        public static void Press(InputMapping mapping, InputActions action)
+        {
+            RunningGame.Do(g => mapping.AddMapping(action, new PressedInput { m_Pending = true }));
+            RunningGame.RunFor(0.3);
+        }
+    }
+
+    [Collection("RunningGame")]
+    public class SinglePlayerScreenTests
+    {
+        // Read on the game's thread only.
+        static SinglePlayerGameScreen Screen
+        {
+            get { return GameContext.GameScreenManager.CurrentScreen as SinglePlayerGameScreen; }
+        }
+
+        /// <summary>Starts a game from the menu's command, and waits out the countdown.</summary>
+        static Player Start(string difficulty)
+        {
+            RunningGame.Do(g => new MenuItem { Tag = "cmd:StartSinglePlayerGame(" + difficulty + ")" }.SelectItem());
+            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen is SinglePlayerGameScreen s
+                && s.GameEngine.CurrentGameState == GameState.InGame);
+            return RunningGame.On(g => Screen.GameEngine.Players.First());
+        }
+
+        static string[] CheckerBoard(int empty)
+        {
+            string[] colours = { "B.", "G.", "R.", "Y.", "P." };
+            return Enumerable.Range(0, 8).Select(y => string.Join(" ", Enumerable.Range(0, 8)
+                .Select(x => y * 8 + x == empty ? ".." : colours[(x + 2 * y) % 5]))).ToArray();
+        }
+
+        static void LeaveToTitle()
+        {
+            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("ShowScreen", "TitleScreen"));
+        }
+
+        [Fact]
+        public void ThePlayersKeysMoveTheSelectorTurnFourPiecesAndUseItems()
+        {
+            Player player = Start("Normal");
+            // no timed adds meanwhile: turns wait while new pieces drop in
+            RunningGame.Do(g => player.RulesProvider.IsPaused = true);
+            RunningGame.Do(g => Games.SetBoard(player,
+                ".. .. .. .. .. .. .. ..",
+                ".. B. G. .. .. .. .. ..",
+                ".. R. Y. .. .. .. .. .."));
+            RunningGame.RunFor(1);
+            InputMapping keys = InputManager.DefaultMapping;
+
+            PressedInput.Press(keys, InputActions.MoveSelectorRight);
+            PressedInput.Press(keys, InputActions.MoveSelectorDown);
+            PressedInput.Press(keys, InputActions.PrimaryAction);
+            Assert.Equal("R. B. G. Y.", RunningGame.On(g => string.Join(" ",
+                player.GameBoard[1, 1].PieceName.Substring(0, 1) + ".", player.GameBoard[2, 1].PieceName.Substring(0, 1) + ".",
+                player.GameBoard[2, 2].PieceName.Substring(0, 1) + ".", player.GameBoard[1, 2].PieceName.Substring(0, 1) + ".")));
+
+            PressedInput.Press(keys, InputActions.SecondaryAction);
+            Assert.StartsWith("Blue", RunningGame.On(g => player.GameBoard[1, 1].PieceName));
+
+            // the player starts with one of each item; a bomb goes off under the selector after its fuse
+            PressedInput.Press(keys, InputActions.UseBomb);
+            Assert.False(RunningGame.On(g => player.Items.HasItem(Pelrabex.PowerUpEnum.Bomb)));
+            RunningGame.RunUntil(() => player.GameBoard[1, 1] == null && player.GameBoard[2, 2] == null, 10);
+
+            RunningGame.Do(g => player.RulesProvider.IsPaused = false);
+            PressedInput.Press(keys, InputActions.UseTimeStop);
+            Assert.True(RunningGame.On(g => player.RulesProvider.IsPaused));
+
+            PressedInput.Press(keys, InputActions.UseAirstrike);
+            Assert.False(RunningGame.On(g => player.Items.HasItem(Pelrabex.PowerUpEnum.Airstrike)));
+
+            PressedInput.Press(keys, InputActions.DelaySolves);
+            Assert.True(RunningGame.On(g => player.IsDelayingSolves));
+
+            LeaveToTitle();
+        }
+
+        [Theory]
+        [InlineData("Normal", 0, "TitleScreen")]
+        [InlineData("Normal", 500000, "TopScoresScreen")]
+        public void AFullBoardEndsTheGameAndLeadsToTopScoresOnlyWhenRanked(string difficulty, int points, string next)
+        {
+            Player player = Start(difficulty);
+            RunningGame.Do(g => { player.PointTotal = points; Games.SetBoard(player, CheckerBoard(63)); });
+            RunningGame.RunUntil(() => Screen.IsGameOver, 10);
+
+            PressedInput.Press(InputManager.MenuMapping, InputActions.SecondaryAction);
+            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == next, 10);
+            LeaveToTitle();
+        }
+
+        [Fact]
+        public void ATrainingGameGoesOnWhenTheBoardIsFull()
+        {
+            Player player = Start("NormalTraining");
+            RunningGame.Do(g => Games.SetBoard(player, CheckerBoard(63)));
+            RunningGame.RunFor(3);
+
+            Assert.False(RunningGame.On(g => Screen.IsGameOver));
+            Assert.Equal(64, RunningGame.On(g => Games.CountPieces(player.GameBoard)));
+            LeaveToTitle();
+        }
+
+        [Fact]
+        public void TheLastLevelShowsTheCongratulationsAndThenTheWinScreen()
+        {
+            Start("Easy");
+            RunningGame.Do(g => ((Pelrabex.SinglePlayerGame)Screen.GameEngine).UpdateGameEngine(TimeSpan.FromSeconds(20)));
+            RunningGame.Do(g => ((Pelrabex.SinglePlayerGame)Screen.GameEngine).UpdateGameEngine(TimeSpan.FromSeconds(20)));
+            RunningGame.RunUntil(() => Screen.IsCongratulating, 5);
+            RunningGame.RunFor(0.5);
+
+            PressedInput.Press(InputManager.MenuMapping, InputActions.SecondaryAction);
+            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "YouWinScreen", 10);
+            LeaveToTitle();
+        }
+    }
+}

@@ -12,6 +12,7 @@ using Xunit;
 
 namespace Pelrabex.Tests
 {
+    [Collection("Screens and storage")] // the storage folder is set for the whole process
     public class StorageTests
     {
         // The storage device's folder is under the user's data folder: point it at a fresh one.

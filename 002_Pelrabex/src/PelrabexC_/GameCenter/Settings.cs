@@ -131,13 +131,13 @@ namespace PelrabexXna
         public float SoundVolume
         {
             get { return this.m_SoundVolume; }
-            set { if (value < 0.0f) { this.m_SoundVolume = 0.0f; return; } if (value > 1.0f) { this.m_SoundVolume = 1.0f; return; } this.m_SoundVolume = value; }
+            set { if (value < 0.0f) { this.m_SoundVolume = 0.0f; return; } if (value > 1.5f) { this.m_SoundVolume = 1.5f; return; } this.m_SoundVolume = value; }
         }
 
         public float MusicVolume
         {
             get { return this.m_MusicVolume; }
-            set { if (value < 0.0f) { this.m_MusicVolume = 0.0f; return; } if (value > 1.0f) { this.m_MusicVolume = 1.0f; return; } this.m_MusicVolume = value; }
+            set { if (value < 0.0f) { this.m_MusicVolume = 0.0f; return; } if (value > 1.5f) { this.m_MusicVolume = 1.5f; return; } this.m_MusicVolume = value; }
         }
 
         public float Brightness

@@ -97,7 +97,7 @@ namespace PelrabexXna
                 }
                 else
                 {
-                    m_ExitLabel = AddLabel("<A> / <B>: Quit", new Vector2(1f, 1f));
+                    m_ExitLabel = AddLabel("<B>: Quit", new Vector2(1f, 1f));
                     m_ExitLabel.Position = new Vector2(960 - m_ExitLabel.Width / 2, 900);
                     m_BuyLabel = null;
                 }

@@ -117,10 +117,7 @@ namespace PelrabexXna
                         GameScriptDone(this, EventArgs.Empty);
                     }
                 }
-                else
-                {
-                    return action;
-                }
+                return action;
             }
             return null;
         }

@@ -1,15 +1,17 @@
+using System.Linq;
 using SelbeVan.Xna;
 using Xunit;
 
 namespace Pelrabex.Tests
 {
+    [Collection("RunningGame")]
     public class BootTests
     {
         [Fact]
         public void TheGameBootsThroughTheCompanyLogoToTheTitleAndItsMainMenu()
         {
-            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "CompanyLogoScreen");
-            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "TitleScreen");
+            // Other tests may have run first: the game notes each screen it switches to.
+            RunningGame.RunUntil(() => RunningGame.ScreensShown.SkipWhile(name => name != "CompanyLogoScreen").Contains("TitleScreen"), 60);
             Assert.True(RunningGame.On(g => UIControlLoader.Contains("MainMenu")));
         }
     }

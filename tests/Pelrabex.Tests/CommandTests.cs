@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Pelrabex.Tests
 {
+    [Collection("RunningGame")]
     public class CommandTests
     {
         // The commands are those the running game and its GameContext register.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
@@ -17,16 +18,25 @@ namespace Pelrabex.Tests
     public static class RunningGame
     {
         static readonly ConcurrentQueue<Action> s_Work;
+        static readonly List<string> s_Shown;
         static readonly PelrabexGame s_Game;
 
         class FrameWork : GameComponent
         {
             readonly ConcurrentQueue<Action> m_Work;
+            readonly List<string> m_Shown;
 
-            public FrameWork(Game game, ConcurrentQueue<Action> work)
+            public FrameWork(Game game, ConcurrentQueue<Action> work, List<string> shown)
                 : base(game)
             {
                 m_Work = work;
+                m_Shown = shown;
+            }
+
+            public override void Initialize()
+            {
+                GameContext.GameScreenManager.OnScreenSwitched += (s, e) => m_Shown.Add(e.ScreenName);
+                base.Initialize();
             }
 
             public override void Update(GameTime gameTime)
@@ -41,6 +51,7 @@ namespace Pelrabex.Tests
         {
             // The game's thread uses only these locals: RunningGame's statics wait for this constructor.
             var work = new ConcurrentQueue<Action>();
+            var shown = new List<string>();
             var started = new TaskCompletionSource<PelrabexGame>();
             var thread = new Thread(() =>
             {
@@ -48,7 +59,7 @@ namespace Pelrabex.Tests
                 {
                     using (var game = new PelrabexGame())
                     {
-                        game.Components.Add(new FrameWork(game, work));
+                        game.Components.Add(new FrameWork(game, work, shown));
                         started.SetResult(game);
                         game.Run();
                     }
@@ -61,6 +72,7 @@ namespace Pelrabex.Tests
             thread.IsBackground = true;
             thread.Start();
             s_Work = work;
+            s_Shown = shown;
             s_Game = started.Task.GetAwaiter().GetResult();
         }
 
@@ -81,6 +93,12 @@ namespace Pelrabex.Tests
         public static void Do(Action<PelrabexGame> work)
         {
             On(g => { work(g); return true; });
+        }
+
+        /// <summary>The names of the screens the game has switched to, in order; read it on the game's thread.</summary>
+        public static List<string> ScreensShown
+        {
+            get { return s_Shown; }
         }
 
         public static string CurrentScreen

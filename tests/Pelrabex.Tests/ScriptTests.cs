@@ -83,7 +83,7 @@ namespace Pelrabex.Tests
         }
 
         [Fact]
-        public void ARecordedGameStartsAtTheChosenLevelAndItsSavedScriptLoadsBackWithTheSameActionsSeedAndLevel()
+        public void ARecordedGameStartsAtTheChosenLevelAndItsSavedScriptLoadsAndPlaysBackWithTheSameActionsSeedAndLevel()
         {
             RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "TitleScreen", 60);
             File.Delete("test.script");
@@ -124,6 +124,13 @@ namespace Pelrabex.Tests
             Assert.Equal(new[] { "MoveSelector 1, 0", "MoveSelector 0, 1", "PrimaryAction ", "UseBomb ", "ShowInfoDialog blankDlg", "EndScript " },
                 expected.Where(a => a != "done").Select(a => a.Substring(a.IndexOf(' ') + 1)));
             Assert.Equal(expected, Play(script, (int)(ticks / 100000) + 2));
+
+            // With no file named, a scripted game plays the recorder's test.script.
+            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("ShowScriptedGame", ""));
+            SinglePlayerGameScreen played = WaitForGame<ScriptedGameScreen>();
+            Assert.Equal(Seed(screen), Seed(played));
+            Assert.Equal(2, RunningGame.On(g => ((GameEngineBase)played.GameEngine).StartingLevel));
+            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("ShowScreen", "TitleScreen"));
         }
 
         [Fact]

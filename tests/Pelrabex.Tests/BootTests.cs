@@ -1,3 +1,4 @@
+using System.Linq;
 using SelbeVan.Xna;
 using Xunit;
 
@@ -9,8 +10,7 @@ namespace Pelrabex.Tests
         [Fact]
         public void TheGameBootsThroughTheCompanyLogoToTheTitleAndItsMainMenu()
         {
-            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "CompanyLogoScreen");
-            RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "TitleScreen");
+            Assert.Equal(new[] { "LoadingScreen", "CompanyLogoScreen", "TitleScreen" }, RunningGame.ScreensShown.Distinct().Take(3));
             Assert.True(RunningGame.On(g => UIControlLoader.Contains("MainMenu")));
         }
     }

@@ -93,19 +93,12 @@ namespace Pelrabex.Tests
         }
     }
 
-    [CollectionDefinition("Screens and storage", DisableParallelization = true)]
-    public class ScreensAndStorage
-    {
-    }
-
-    [Collection("Screens and storage")]
+    [Collection("RunningGame")]
     public class MenuScreenTests
     {
         public MenuScreenTests()
         {
-            // start after the boot, and leave the boot test time to see the title
-            Playing.AwaitScreen("TitleScreen", 60);
-            RunningGame.RunFor(1);
+            RunningGame.FromTitle();
         }
 
         static T Current<T>() where T : class

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using PelrabexXna;
 using SelbeVan.Xna;
+using Xunit;
 
 namespace Pelrabex.Tests
 {
@@ -14,6 +16,11 @@ namespace Pelrabex.Tests
     /// that need its screens. Its graphics device belongs to its own thread, so a test's work on
     /// it is queued and done there, between the game's frames.
     /// </summary>
+    [CollectionDefinition("RunningGame", DisableParallelization = true)]
+    public class RunningGameTests
+    {
+    }
+
     public static class RunningGame
     {
         static readonly ConcurrentQueue<Action> s_Work;
@@ -21,21 +28,23 @@ namespace Pelrabex.Tests
         static readonly TaskCompletionSource<Exception> s_Crash;
 
         /// <summary>The screens the game has shown since it started, in order.</summary>
-        public static readonly ConcurrentQueue<string> ScreensShown = new ConcurrentQueue<string>();
+        public static readonly ConcurrentQueue<string> ScreensShown;
 
         class FrameWork : GameComponent
         {
             readonly ConcurrentQueue<Action> m_Work;
+            readonly ConcurrentQueue<string> m_Shown;
 
-            public FrameWork(Game game, ConcurrentQueue<Action> work)
+            public FrameWork(Game game, ConcurrentQueue<Action> work, ConcurrentQueue<string> shown)
                 : base(game)
             {
                 m_Work = work;
+                m_Shown = shown;
             }
 
             public override void Initialize()
             {
-                GameContext.GameScreenManager.OnScreenSwitched += (s, e) => ScreensShown.Enqueue(e.ScreenName);
+                GameContext.GameScreenManager.OnScreenSwitched += (s, e) => m_Shown.Enqueue(e.ScreenName);
                 base.Initialize();
             }
 
@@ -51,6 +60,7 @@ namespace Pelrabex.Tests
         {
             // The game's thread uses only these locals: RunningGame's statics wait for this constructor.
             var work = new ConcurrentQueue<Action>();
+            var shown = new ConcurrentQueue<string>();
             var started = new TaskCompletionSource<PelrabexGame>();
             var crash = new TaskCompletionSource<Exception>();
             var thread = new Thread(() =>
@@ -59,7 +69,7 @@ namespace Pelrabex.Tests
                 {
                     using (var game = new PelrabexGame())
                     {
-                        game.Components.Add(new FrameWork(game, work));
+                        game.Components.Add(new FrameWork(game, work, shown));
                         started.SetResult(game);
                         game.Run();
                     }
@@ -74,7 +84,13 @@ namespace Pelrabex.Tests
             thread.Start();
             s_Work = work;
             s_Crash = crash;
+            ScreensShown = shown;
             s_Game = started.Task.GetAwaiter().GetResult();
+
+            // Every test starts from a game that has booted to its title screen.
+            var boot = Stopwatch.StartNew();
+            while (!shown.Contains("TitleScreen") && !crash.Task.IsCompleted && boot.Elapsed.TotalSeconds < 120)
+                Thread.Sleep(50);
         }
 
         /// <summary>Runs work on the game's thread at its next frame and waits for its result.</summary>
@@ -113,6 +129,21 @@ namespace Pelrabex.Tests
                 if (clock.Elapsed.TotalSeconds > seconds)
                     throw new TimeoutException("The game did not get there in " + seconds + " s; it is on " + CurrentScreen);
             }
+        }
+
+        /// <summary>
+        /// Brings the game back to its title screen for the next test, with the trial's five minutes
+        /// counted from now (the game stays a trial; each test is shorter than that).
+        /// </summary>
+        public static void FromTitle()
+        {
+            Do(g =>
+            {
+                GameContext.CommandMgr.ExecuteCommand("ShowScreen", "TitleScreen");
+                ((SelbeVan.Common.Timer)typeof(PelrabexGame).GetField("m_TrialTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g)).RestartTimer();
+            });
+            RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "TitleScreen");
+            RunFor(1);
         }
 
         /// <summary>Lets the game run the given time of its own, a frame being a sixtieth of a second.</summary>

@@ -59,9 +59,9 @@ namespace Pelrabex.Tests
                 .Select(x => y * 8 + x == empty ? ".." : colours[(x + 2 * y) % 5]))).ToArray();
         }
 
-        static void LeaveToTitle()
+        public SinglePlayerScreenTests()
         {
-            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("ShowScreen", "TitleScreen"));
+            RunningGame.FromTitle();
         }
 
         [Fact]
@@ -102,7 +102,6 @@ namespace Pelrabex.Tests
             PressedInput.Press(keys, InputActions.DelaySolves);
             Assert.True(RunningGame.On(g => player.IsDelayingSolves));
 
-            LeaveToTitle();
         }
 
         [Theory]
@@ -116,7 +115,6 @@ namespace Pelrabex.Tests
 
             PressedInput.Press(InputManager.MenuMapping, InputActions.SecondaryAction);
             RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == next, 10);
-            LeaveToTitle();
         }
 
         [Fact]
@@ -128,7 +126,6 @@ namespace Pelrabex.Tests
 
             Assert.False(RunningGame.On(g => Screen.IsGameOver));
             Assert.Equal(64, RunningGame.On(g => Games.CountPieces(player.GameBoard)));
-            LeaveToTitle();
         }
 
         [Fact]
@@ -142,7 +139,6 @@ namespace Pelrabex.Tests
 
             PressedInput.Press(InputManager.MenuMapping, InputActions.SecondaryAction);
             RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "YouWinScreen", 10);
-            LeaveToTitle();
         }
     }
 }

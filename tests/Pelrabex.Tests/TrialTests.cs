@@ -8,13 +8,12 @@ using Xunit;
 
 namespace Pelrabex.Tests
 {
-    [Collection("Screens and storage")]
+    [Collection("RunningGame")]
     public class TrialTests
     {
         public TrialTests()
         {
-            Playing.AwaitScreen("TitleScreen", 60);
-            RunningGame.RunFor(1);
+            RunningGame.FromTitle();
             Playing.UseFreshStorage(); // leaving saves the scores and settings
         }
 

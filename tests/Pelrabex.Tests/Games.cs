@@ -77,6 +77,14 @@ namespace Pelrabex.Tests
             player.GameBoard.SetupBoardFromString(string.Join(",", cells));
         }
 
+        /// <summary>Rows for a board full of pieces but its last cell, with no two neighbours alike.</summary>
+        public static string[] FullBoardButLast()
+        {
+            string[] colours = { "B.", "G.", "R.", "Y.", "P." };
+            return Enumerable.Range(0, 8).Select(y => string.Join(" ", Enumerable.Range(0, 8)
+                .Select(x => y * 8 + x == 63 ? ".." : colours[(x + 2 * y) % 5]))).ToArray();
+        }
+
         public static IEnumerable<(int X, int Y)> Cells()
         {
             for (int y = 0; y < 8; y++)

@@ -52,12 +52,6 @@ namespace Pelrabex.Tests
             return RunningGame.On(g => Screen.GameEngine.Players.First());
         }
 
-        static string[] CheckerBoard(int empty)
-        {
-            string[] colours = { "B.", "G.", "R.", "Y.", "P." };
-            return Enumerable.Range(0, 8).Select(y => string.Join(" ", Enumerable.Range(0, 8)
-                .Select(x => y * 8 + x == empty ? ".." : colours[(x + 2 * y) % 5]))).ToArray();
-        }
 
         public SinglePlayerScreenTests()
         {
@@ -110,7 +104,7 @@ namespace Pelrabex.Tests
         public void AFullBoardEndsTheGameAndLeadsToTopScoresOnlyWhenRanked(string difficulty, int points, string next)
         {
             Player player = Start(difficulty);
-            RunningGame.Do(g => { player.PointTotal = points; Games.SetBoard(player, CheckerBoard(63)); });
+            RunningGame.Do(g => { player.PointTotal = points; Games.SetBoard(player, Games.FullBoardButLast()); });
             RunningGame.RunUntil(() => Screen.IsGameOver, 10);
 
             PressedInput.Press(InputManager.MenuMapping, InputActions.SecondaryAction);
@@ -121,7 +115,7 @@ namespace Pelrabex.Tests
         public void ATrainingGameGoesOnWhenTheBoardIsFull()
         {
             Player player = Start("NormalTraining");
-            RunningGame.Do(g => Games.SetBoard(player, CheckerBoard(63)));
+            RunningGame.Do(g => Games.SetBoard(player, Games.FullBoardButLast()));
             RunningGame.RunFor(3);
 
             Assert.False(RunningGame.On(g => Screen.IsGameOver));

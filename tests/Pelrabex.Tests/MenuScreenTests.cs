@@ -89,7 +89,10 @@ namespace Pelrabex.Tests
 
         public static T Field<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+            Type type = owner.GetType();
+            while (type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null)
+                type = type.BaseType;
+            return (T)type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
     }
 

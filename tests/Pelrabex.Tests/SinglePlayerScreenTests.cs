@@ -26,10 +26,15 @@ namespace Pelrabex.Tests
         public void ResetInput() { m_Sampled = false; }
         public IControlInput CloneInput() { return this; }
 
+        public static PressedInput Pressed()
+        {
+            return new PressedInput { m_Pending = true };
+        }
+
         /// <summary>Presses the action on the mapping once, and lets the game take it in.</summary>
         public static void Press(InputMapping mapping, InputActions action)
         {
-            RunningGame.Do(g => mapping.AddMapping(action, new PressedInput { m_Pending = true }));
+            RunningGame.Do(g => mapping.AddMapping(action, Pressed()));
             RunningGame.RunFor(0.3);
         }
     }

@@ -1,0 +1,47 @@
+using System.Linq;
+using System.Xml.Linq;
+using Pelrabex;
+using PelrabexXna;
+using SelbeVan.Xna;
+using SelbeVan.Xna.Input;
+using Xunit;
+
+namespace Pelrabex.Tests
+{
+    [Collection("RunningGame")]
+    public class ControllerTests
+    {
+        public ControllerTests()
+        {
+            RunningGame.FromTitle();
+        }
+
+        [Fact]
+        public void WhenAGamepadIsRequiredAGameWithoutOnePausesOnThePlugInDialogAndItsItemResumes()
+        {
+            XElement required = RunningGame.On(g => GameContext.Config.GetResource("RequireJoystick"));
+            try
+            {
+                RunningGame.Do(g => required.SetAttributeValue("value", "true"));
+                RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("StartSinglePlayerGame", "Normal"));
+                RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen is SinglePlayerGameScreen);
+                var screen = RunningGame.On(g => (SinglePlayerGameScreen)GameContext.GameScreenManager.CurrentScreen);
+
+                // this machine has no gamepad: after the countdown the game waits on the dialog
+                RunningGame.RunUntil(() => Playing.Field<bool>(screen, "m_JoystickDisconnected"), 10);
+                RunningGame.RunFor(1);
+                Assert.Equal(GameState.Paused, RunningGame.On(g => screen.GameEngine.CurrentGameState));
+                Assert.Same(RunningGame.On(g => UIControlLoader.GetControl("PlayerOnePlugInJoystickDialog")),
+                    Playing.Field<DialogControl>(screen, "m_JoystickDisconnectedMenu"));
+
+                // choosing the item resumes the game (with no gamepad still, the next check pauses it again)
+                RunningGame.Do(g => InputManager.MenuMapping.AddMapping(InputActions.PrimaryAction, PressedInput.Pressed()));
+                Assert.Equal(GameState.InGame, RunningGame.On(g => screen.GameEngine.CurrentGameState));
+            }
+            finally
+            {
+                RunningGame.Do(g => required.SetAttributeValue("value", "false"));
+            }
+        }
+    }
+}

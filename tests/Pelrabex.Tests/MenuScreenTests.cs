@@ -20,42 +20,10 @@ namespace Pelrabex.Tests
     /// </summary>
     static class Playing
     {
-        sealed class TestKey : ISwitchControlInput
-        {
-            public volatile bool Pending;
-            public bool SampledValue { get; private set; }
-            public TimeSpan SamplingPeriod { get; set; }
-            public bool IsReady { get { return true; } }
-            public PlayerIndex LastPlayerIndexInput { get { return PlayerIndex.One; } }
-
-            public bool CheckInput(GameTime gameTime, params PlayerIndex[] indices)
-            {
-                SampledValue = Pending;
-                Pending = false;
-                return SampledValue;
-            }
-
-            public void ResetInput() { SampledValue = false; }
-            public IControlInput CloneInput() { return this; }
-        }
-
-        static readonly Dictionary<InputActions, TestKey> s_Keys = new Dictionary<InputActions, TestKey>();
-
         public static void Press(InputActions action)
         {
             RunningGame.RunFor(0.8); // menus slide in and screens fade before they take keys
-            TestKey key = RunningGame.On(g =>
-            {
-                TestKey k;
-                if (!s_Keys.TryGetValue(action, out k))
-                {
-                    k = s_Keys[action] = new TestKey();
-                    InputManager.MenuMapping.AddMapping(action, k);
-                }
-                k.Pending = true;
-                return k;
-            });
-            RunningGame.RunUntil(() => !key.Pending, 10);
+            PressedInput.Press(InputManager.MenuMapping, action);
         }
 
         public static void UseFreshStorage()

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using PelrabexXna;
 using SelbeVan.Xna;
+using SelbeVan.Xna.Input;
 using Xunit;
 
 namespace Pelrabex.Tests
@@ -151,6 +152,39 @@ namespace Pelrabex.Tests
         {
             for (int frame = 0; frame < seconds * 60; frame++)
                 On(g => true);
+        }
+    }
+
+    /// <summary>An input that reads as pressed at the next time the game samples it, and only then.</summary>
+    public class PressedInput : ISwitchControlInput
+    {
+        bool m_Pending;
+        bool m_Sampled;
+        public bool SampledValue { get { return m_Sampled; } }
+        public TimeSpan SamplingPeriod { get; set; }
+        public bool CheckInput(GameTime gameTime, params PlayerIndex[] indices)
+        {
+            m_Sampled = m_Pending;
+            m_Pending = false;
+            return m_Sampled;
+        }
+        public bool IsReady { get { return true; } }
+        public PlayerIndex LastPlayerIndexInput { get { return PlayerIndex.One; } }
+        public void ResetInput() { m_Sampled = false; }
+        public IControlInput CloneInput() { return this; }
+
+        public static PressedInput Pressed()
+        {
+            return new PressedInput { m_Pending = true };
+        }
+
+        /// <summary>Presses the action on the mapping once, and lets the game take it in.</summary>
+        public static void Press(InputMapping mapping, InputActions action)
+        {
+            PressedInput input = Pressed();
+            RunningGame.Do(g => mapping.AddMapping(action, input));
+            RunningGame.RunUntil(() => !input.m_Pending, 5);
+            RunningGame.RunFor(0.3);
         }
     }
 }

@@ -21,34 +21,9 @@ namespace Pelrabex.Tests
             RunningGame.FromTitle();
         }
 
-        /// <summary>A key that reads as pressed the next time the game asks for it.</summary>
-        class PressOnce : ISwitchControlInput
-        {
-            public int Presses;
-            public bool SampledValue { get { return Presses > 0 && Presses-- > 0; } }
-            public TimeSpan SamplingPeriod { get; set; }
-            public bool CheckInput(GameTime gameTime, params PlayerIndex[] indices) { return Presses > 0; }
-            public bool IsReady { get { return true; } }
-            public PlayerIndex LastPlayerIndexInput { get { return PlayerIndex.One; } }
-            public void ResetInput() { }
-            public IControlInput CloneInput() { return this; }
-        }
-
-        static readonly Dictionary<InputActions, PressOnce> s_Keys = new Dictionary<InputActions, PressOnce>();
-
         static void Press(InputActions action)
         {
-            RunningGame.Do(g =>
-            {
-                if (!s_Keys.ContainsKey(action))
-                {
-                    s_Keys[action] = new PressOnce();
-                    InputManager.DefaultMapping.AddMapping(action, s_Keys[action]);
-                }
-                s_Keys[action].Presses = 1;
-            });
-            RunningGame.RunUntil(() => s_Keys[action].Presses == 0, 5);
-            RunningGame.RunFor(0.3);
+            PressedInput.Press(InputManager.DefaultMapping, action);
         }
 
         static SinglePlayerGameScreen Screen

@@ -8,37 +8,6 @@ using Xunit;
 
 namespace Pelrabex.Tests
 {
-    /// <summary>An input that reads as pressed at the next time the game samples it, and only then.</summary>
-    public class PressedInput : ISwitchControlInput
-    {
-        bool m_Pending;
-        bool m_Sampled;
-        public bool SampledValue { get { return m_Sampled; } }
-        public TimeSpan SamplingPeriod { get; set; }
-        public bool CheckInput(GameTime gameTime, params PlayerIndex[] indices)
-        {
-            m_Sampled = m_Pending;
-            m_Pending = false;
-            return m_Sampled;
-        }
-        public bool IsReady { get { return true; } }
-        public PlayerIndex LastPlayerIndexInput { get { return PlayerIndex.One; } }
-        public void ResetInput() { m_Sampled = false; }
-        public IControlInput CloneInput() { return this; }
-
-        public static PressedInput Pressed()
-        {
-            return new PressedInput { m_Pending = true };
-        }
-
-        /// <summary>Presses the action on the mapping once, and lets the game take it in.</summary>
-        public static void Press(InputMapping mapping, InputActions action)
-        {
-            RunningGame.Do(g => mapping.AddMapping(action, Pressed()));
-            RunningGame.RunFor(0.3);
-        }
-    }
-
     [Collection("RunningGame")]
     public class SinglePlayerScreenTests
     {
@@ -130,7 +99,9 @@ namespace Pelrabex.Tests
         [Fact]
         public void TheLastLevelShowsTheCongratulationsAndThenTheWinScreen()
         {
-            Start("Easy");
+            Player player = Start("Easy");
+            // the Easy set's two levels pass at once, with no pieces added meanwhile
+            RunningGame.Do(g => player.RulesProvider.IsPaused = true);
             RunningGame.Do(g => ((Pelrabex.SinglePlayerGame)Screen.GameEngine).UpdateGameEngine(TimeSpan.FromSeconds(20)));
             RunningGame.Do(g => ((Pelrabex.SinglePlayerGame)Screen.GameEngine).UpdateGameEngine(TimeSpan.FromSeconds(20)));
             RunningGame.RunUntil(() => Screen.IsCongratulating, 5);

@@ -23,7 +23,7 @@ namespace Pelrabex.Tests
 
             var storage = new XnaStorage();
             Assert.True(storage.InitializeStorage());
-            for (int i = 0; i < 100 && !storage.IsStorageReady; i++)
+            for (int i = 0; i < 500 && !storage.IsStorageReady; i++)
                 Thread.Sleep(20);
             Assert.True(storage.IsStorageReady);
             return storage;

@@ -59,6 +59,9 @@ namespace Pelrabex.Tests
 
         static RunningGame()
         {
+            // The game's saved scores and settings go to a folder of the tests' own, not the player's.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pelrabex-tests-" + Guid.NewGuid().ToString("N")));
+
             // The game's thread uses only these locals: RunningGame's statics wait for this constructor.
             var work = new ConcurrentQueue<Action>();
             var shown = new ConcurrentQueue<string>();

@@ -105,8 +105,8 @@ namespace Pelrabex.Tests
                 expected.Where(a => a != "done").Select(a => a.Substring(a.IndexOf(' ') + 1)));
             Assert.Equal(expected, Play(script, (int)(ticks / 100000) + 2));
 
-            // With no file named, a scripted game plays the recorder's test.script.
-            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("ShowScriptedGame", ""));
+            // The record menu's Play Back item plays the recorder's test.script.
+            RunningGame.Do(g => ((DialogControl)UIControlLoader.GetControl("SetupRecordGameMenu")).MenuItems.Single(i => i.Text == "Play Back").SelectItem());
             SinglePlayerGameScreen played = WaitForGame<ScriptedGameScreen>();
             Assert.Equal(Seed(screen), Seed(played));
             Assert.Equal(2, RunningGame.On(g => ((GameEngineBase)played.GameEngine).StartingLevel));

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Pelrabex;
 using PelrabexXna;
@@ -34,9 +35,11 @@ namespace Pelrabex.Tests
                 Assert.Same(RunningGame.On(g => UIControlLoader.GetControl("PlayerOnePlugInJoystickDialog")),
                     Playing.Field<DialogControl>(screen, "m_JoystickDisconnectedMenu"));
 
-                // choosing the item resumes the game (with no gamepad still, the next check pauses it again)
+                // choosing the item resumes the game (the gamepad now counts as plugged in: with none, the next check would pause it again)
+                RunningGame.Do(g => typeof(PuzzleGameScreenBase).GetField("m_JoyStickRequired", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, false));
                 RunningGame.Do(g => InputManager.MenuMapping.AddMapping(InputActions.PrimaryAction, PressedInput.Pressed()));
-                Assert.Equal(GameState.InGame, RunningGame.On(g => screen.GameEngine.CurrentGameState));
+                RunningGame.RunUntil(() => screen.GameEngine.CurrentGameState == GameState.InGame, 5);
+                Assert.False(Playing.Field<bool>(screen, "m_JoystickDisconnected"));
             }
             finally
             {

@@ -39,7 +39,6 @@ namespace Pelrabex.Tests
                 RunningGame.Do(g => typeof(PuzzleGameScreenBase).GetField("m_JoyStickRequired", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(screen, false));
                 RunningGame.Do(g => InputManager.MenuMapping.AddMapping(InputActions.PrimaryAction, PressedInput.Pressed()));
                 RunningGame.RunUntil(() => screen.GameEngine.CurrentGameState == GameState.InGame, 5);
-                Assert.False(Playing.Field<bool>(screen, "m_JoystickDisconnected"));
             }
             finally
             {

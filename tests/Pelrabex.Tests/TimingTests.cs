@@ -53,6 +53,14 @@ namespace Pelrabex.Tests
             Assert.Equal(0, ended);
         }
 
+        [Fact]
+        public void AStartingLevelPastTheLevelSetStartsItsLastLevel()
+        {
+            var game = NewSinglePlayer(g => g.StartingLevel = 3);
+
+            Assert.Equal("Level 2", game.CurrentLevel.LevelName);
+        }
+
         [Theory]
         [InlineData(DifficultyLevel.Easy, 2)]
         [InlineData(DifficultyLevel.Normal, 3)]

@@ -177,6 +177,7 @@ namespace Pelrabex
                     this.Pieces[i, j].Clear();
                 }
             }
+            NumberOfPieces = 0;
 
             OnGameBoardCleared();
         }

@@ -68,10 +68,10 @@ namespace Pelrabex
             int avail = 0;
             do
             {
-                avail = m_GameEngine.Rand.Next(m_AvailableLocations.Count - 1);
+                avail = m_GameEngine.Rand.Next(m_AvailableLocations.Count);
                 location = m_AvailableLocations[avail];
             }
-            while (location == source);
+            while (location == source && m_AvailableLocations.Count > 1);
             m_MoveResults.Add(new MoveLocations(g, source, location));
             m_AvailableLocations.RemoveAt(avail);
             return location;

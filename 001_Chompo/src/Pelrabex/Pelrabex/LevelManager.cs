@@ -55,9 +55,9 @@ namespace Pelrabex
         public int StartingLevelNum { get; set; }
         public void LoadFirstLevel()
         {
-            if( StartingLevelNum > MaxLevelNumID )
+            if( StartingLevelNum >= MaxLevelNumID )
 	        {
-                StartingLevelNum = MaxLevelNumID;
+                StartingLevelNum = MaxLevelNumID - 1;
 	        }
             LoadLevel(StartingLevelNum);
             CurrentLevelNum = StartingLevelNum;

@@ -60,6 +60,7 @@ namespace SelbeVan.Common
         {
             this.WriteMessage(
                 level,
+                "{0}",
                 string.Format("Exception: {0}\n{1}", ex.ToString(), string.Format(format, args))
             );
         }

@@ -103,7 +103,7 @@ namespace SelbeVan.Common.Triggers
                 }
             }
 
-            foreach (XElement element in node.Descendants())
+            foreach (XElement element in node.Elements())
             {
                 TriggerAction action = TriggerManager.GetAndInitTriggerActionFromXML(element);
                 this.AddChildAction(action);

@@ -13,10 +13,10 @@ namespace SelbeVan.Common
                 // throw an Exception in order to take a look at the stack trace:
                 throw (new Exception());
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                // break the stack trace down into lines:
-                string[] stackTrace = e.StackTrace.Split('\n');
+                // break the stack trace down into lines (the caught one holds this method alone, so take the whole stack):
+                string[] stackTrace = new System.Diagnostics.StackTrace(true).ToString().Split('\n');
                 int count = 0;
 
                 // create a temporary StringBuilder for our mini trace:
@@ -60,7 +60,7 @@ namespace SelbeVan.Common
             if (bracketIndex != -1)
             {
                 // locate the rightmost dot IN the method name:
-                int dotIndex = line.LastIndexOf('.');
+                int dotIndex = line.LastIndexOf('.', bracketIndex);
 
                 // method name only:
                 line.Substring(0, dotIndex - 1).LastIndexOf('.');

@@ -26,7 +26,7 @@ namespace Microsoft.Xna.Framework.Storage
         }
     }
 
-    public class StorageContainer
+    public class StorageContainer : IDisposable
     {
         internal StorageContainer(string path)
         {
@@ -34,6 +34,11 @@ namespace Microsoft.Xna.Framework.Storage
         }
 
         public string Path { get; private set; }
+
+        // Files in a folder on disk are written as their streams close: nothing is held back to commit.
+        public void Dispose()
+        {
+        }
     }
 }
 

@@ -4,10 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using SelbeVan.Common;
 using SelbeVan.Xna;
 using SelbeVan.Xna.Input;
+using SelbeVan.Xna.Particles;
 using Xunit;
 
 namespace Pelrabex.Tests
@@ -118,6 +120,69 @@ namespace Pelrabex.Tests
             Assert.Equal(AnimPlayEnum.PingPong, scale.PlayType);
             scale.UpdateValue(1000);
             Assert.Equal(new Vector2(2, 3), scale.CurrentValue);
+        }
+    }
+
+    public class UIConfigTests
+    {
+        [Fact]
+        public void AScrollBarInAMenuLoadsAsAScrollBar()
+        {
+            var menu = (DialogControlConfig)UIControlLoader.LoadUIControlConfig(XElement.Parse(
+                @"<Menu uid='TestMenu'>
+                    <ScrollBarMenuItem uid='TestItem' text='Level' minValue='1' maxValue='3'/>
+                    <ScrollBar uid='TestBar' minValue='1' maxValue='4' currentValue='2'/>
+                  </Menu>"));
+
+            Assert.IsType<ScrollBarMenuItemConfig>(menu.Children[0]);
+            var bar = Assert.IsType<ScrollBarControlConfig>(menu.Children[1]);
+            Assert.Equal(4, bar.MaxValue);
+        }
+    }
+
+    public class ParticleTests
+    {
+        [Fact]
+        public void ASinePathDampensEachParticleOverItsOwnLife()
+        {
+            var sine = new ParticleSinePathAffector { IsActive = true, PeriodMS = 1000, Amplitude = 8, Clamp = 100, Dampening = 2 };
+            var particles = new[] { new Particle { Velocity = Vector2.UnitX }, new Particle { Velocity = Vector2.UnitX } };
+            foreach (var p in particles)
+            {
+                sine.NewParticleToAffect(p);
+                p.CurrentTimeAlive = TimeSpan.FromMilliseconds(250); // a quarter period: the sine's top
+            }
+
+            foreach (float expected in new[] { 8f, 12f })
+            {
+                foreach (var p in particles)
+                    sine.AffectParticle(p);
+                Assert.All(particles, p => Assert.Equal(expected, p.Position.Y, 3));
+            }
+        }
+    }
+
+    [Collection("RunningGame")]
+    public class MenuStackTests
+    {
+        [Fact]
+        public void TheTopDialogIsUpdatedOnceAFrame()
+        {
+            RunningGame.FromTitle();
+            byte opacity = RunningGame.On(g =>
+            {
+                var stack = new MenuStack();
+                var dialog = (DialogControl)UIControlLoader.LoadUIControl(
+                    GameContext.Resources.GetResource<UIControlConfig>("MainMenu"), GameContext.Content.Load<SpriteFont>("MenuFont"));
+                stack.PushMenu(dialog);
+                for (int i = 0; i < 50; i++) // the dialog slides in
+                    stack.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(100)));
+
+                dialog.EnqueueAnimation(new ByteAnimation(0, 250, 1000, AnimPlayEnum.Once, AnimPropertyEnum.Opacity));
+                stack.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(400)));
+                return dialog.Opacity;
+            });
+            Assert.InRange(opacity, 95, 105);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using System.Xml.Linq;
 using SelbeVan.Common;
@@ -16,6 +17,8 @@ namespace SelbeVan.Xna.Particles
 
         private static float[] s_SinTable;
         private Random m_Rand;
+        // Each particle's own amplitude, from Amplitude at its start, dampened over its life.
+        private Dictionary<IParticle, float> m_Amplitudes = new Dictionary<IParticle, float>();
 
         static ParticleSinePathAffector()
         {
@@ -65,7 +68,9 @@ namespace SelbeVan.Xna.Particles
         {
             float tMod = ((int)particle.CurrentTimeAlive.TotalMilliseconds % PeriodMS);
             int index = (int)((float)tMod / (float)PeriodMS * 1024.0);
-            float y = Amplitude * s_SinTable[index];
+            float amplitude;
+            m_Amplitudes.TryGetValue(particle, out amplitude);
+            float y = amplitude * s_SinTable[index];
 
             if (y > Clamp)
             {
@@ -82,9 +87,9 @@ namespace SelbeVan.Xna.Particles
             Vector2 modifyPos = y * dir;
             particle.Position = new Vector3(particle.Position.X + modifyPos.X, particle.Position.Y + modifyPos.Y, particle.Position.Z);
 
-            if (Amplitude > 0.0001f)
+            if (amplitude > 0.0001f)
             {
-                Amplitude /= Dampening;
+                m_Amplitudes[particle] = amplitude / Dampening;
             }
         }
 
@@ -96,6 +101,8 @@ namespace SelbeVan.Xna.Particles
             }
 
             particle.CurrentTimeAlive += TimeSpan.FromMilliseconds((double)m_Rand.Next(PeriodMS));
+            m_Amplitudes[particle] = Amplitude;
+            particle.ParticleDoneDestroying += (s, e) => m_Amplitudes.Remove(particle);
         }
 
         public override void LoadFromXml(System.Xml.Linq.XElement node)

@@ -263,7 +263,6 @@ namespace SelbeVan.Xna
             {
                 dialog.HandleDialogInput();
             }
-            dialog.Update(gameTime);
             return requestedInput;
         }
 

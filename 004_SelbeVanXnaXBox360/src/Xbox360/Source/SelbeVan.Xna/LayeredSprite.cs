@@ -64,6 +64,7 @@ namespace SelbeVan.Xna
             {
                 m_Textures[i].Dispose();
             }
+            m_Textures.Clear();
         }
 
         public override void UpdateSprite(GameTime gameTime)

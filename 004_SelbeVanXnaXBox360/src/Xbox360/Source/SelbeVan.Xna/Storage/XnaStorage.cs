@@ -74,6 +74,13 @@ namespace SelbeVan.Xna
                 {
                     // Get result
                     m_StorageDevice = Guide.EndShowStorageDeviceSelector(m_Result);
+
+                    // The container of the device used before is committed and left.
+                    if (m_Container != null)
+                    {
+                        m_Container.Dispose();
+                        m_Container = null;
+                    }
                 }
             }
             catch (Exception) { }

@@ -167,7 +167,7 @@ namespace SelbeVan.Xna
                 tag.Equals("ScrollBarMenuItem") ||
                 tag.Equals("MenuItem") ||
                 tag.Equals("Label") ||
-                tag.Equals("ScrollBarMenuItem") ||
+                tag.Equals("ScrollBar") ||
                 tag.Equals("InfoDialog")
                 )
             {
@@ -208,7 +208,7 @@ namespace SelbeVan.Xna
                 return label;
             }
 
-            if (tag.Equals("ScrollBarMenuItem"))
+            if (tag.Equals("ScrollBar"))
             {
                 ScrollBarControlConfig scrollableMenuItem = new ScrollBarControlConfig(node);
 

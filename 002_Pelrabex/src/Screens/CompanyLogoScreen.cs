@@ -101,6 +101,11 @@ namespace PelrabexXna
 
         private void FadeDownLogo()
         {
+            if (m_FadeOutAnim != null)
+            {
+                return;
+            }
+
             if (m_DelayTimer != null)
             {
                 m_DelayTimer.StopTimer();

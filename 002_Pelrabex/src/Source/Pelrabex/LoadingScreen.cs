@@ -155,7 +155,20 @@ namespace PelrabexXna
 					break;
 			}
 			
-			piece.LoadContent(m_ContentManager);
+			// The preloading thread holds the content manager while it loads, and the textures it loads
+			// are made on this thread: waiting for it here would stall both, so this piece is skipped.
+			if (!Monitor.TryEnter(m_SyncObj))
+			{
+				return;
+			}
+			try
+			{
+				piece.LoadContent(m_ContentManager);
+			}
+			finally
+			{
+				Monitor.Exit(m_SyncObj);
+			}
 			piece.Scale	= new Vector2(0.55f);
 			
 			IAnimation moveAnim	= new Vector2Animation(new Vector2(ChompoYPos, ChompoYPos+10), new Vector2(950, ChompoYPos+10), 3000, AnimPlayEnum.Once, AnimPropertyEnum.Position);			

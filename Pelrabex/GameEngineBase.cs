@@ -183,9 +183,9 @@ namespace Pelrabex
 
             player.PieceQueue.Clear(); // sets to size of 0, obviously
 
-            for (int j = 0; j < 8; ++j)
+            for (int j = 0; j < Constants.NumVertPieces; ++j)
             {
-                for (int i = 0; i < 8; ++i)
+                for (int i = 0; i < Constants.NumHorzPieces; ++i)
                 {
                     Logs.GameLogic.Verbose("Checking random number to create game piece: " + RandomNumStream.s_RandCounter);
                     if (m_Rand.NextDouble() > 0.7)

@@ -9,7 +9,7 @@ namespace Pelrabex
     public class GamePieceBoard
     {
         public GamePieceBoard()
-            : this(8, 8)
+            : this(Constants.NumHorzPieces, Constants.NumVertPieces)
         {
         }
 

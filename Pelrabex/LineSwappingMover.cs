@@ -35,7 +35,7 @@ namespace Pelrabex
         private List<PieceInfo> GetVerticalLinePieces(Player player, int col)
         {
             List<PieceInfo> pieces = new List<PieceInfo>();
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < Constants.NumVertPieces; j++)
             {
                 AddPieceToList(pieces, player, col, j);
             }
@@ -45,7 +45,7 @@ namespace Pelrabex
         private List<PieceInfo> GetHorizontalLinePieces(Player player, int row)
         {
             List<PieceInfo> pieces = new List<PieceInfo>();
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants.NumHorzPieces; i++)
             {
                 AddPieceToList(pieces, player, i, row);
             }

@@ -411,9 +411,9 @@ namespace Pelrabex
                     continue;
 
                 // find our piece and destroy it.
-                for (int y = 0; y < 8; y++)
+                for (int y = 0; y < Constants.NumVertPieces; y++)
                 {
-                    for (int x = 0; x < 8; x++)
+                    for (int x = 0; x < Constants.NumHorzPieces; x++)
                     {
                         if (GameBoard[x, y] != null && GameBoard[x, y] == piece)
                         {

@@ -43,10 +43,10 @@ namespace Pelrabex
         public int CalculateGroupPoints( int pointBase, int overPointsBase )
         {
             // determine the amount to award.
-            if( m_PieceList.Count > 6 )
+            if( m_PieceList.Count > Constants.NumPiecesForPoints )
             {
-                int remainder = m_PieceList.Count - 6;
-                return ( 6 * pointBase ) + ( ( remainder ) * overPointsBase );
+                int remainder = m_PieceList.Count - Constants.NumPiecesForPoints;
+                return ( Constants.NumPiecesForPoints * pointBase ) + ( ( remainder ) * overPointsBase );
             }
             else
                 return ( m_PieceList.Count * pointBase );

@@ -281,7 +281,7 @@ namespace Pelrabex
 
             foreach( PieceGroup group in pieceGroups )
             {
-                if( group.Count >= 6 )
+                if( group.Count >= Constants.NumPiecesForPoints )
                 {
                     // solve the group, giving it points and raising the 1st set of solve events.
                     SolvedGroupInfo mainGroup = SolveGroup( group );
@@ -344,7 +344,7 @@ namespace Pelrabex
         protected SolvedGroupInfo SolveGroup(PieceGroup group, bool addGroupStatistic)
         {
             // add up the score from the group.
-            int scoreToAdd = group.CalculateGroupPoints(100, 600);
+            int scoreToAdd = group.CalculateGroupPoints(Constants.PointsForFirstSolvedPieces, Constants.PointsPerPieceOver);
 
             // add this to the score.
             PointTotal += scoreToAdd;
@@ -368,7 +368,7 @@ namespace Pelrabex
         /// </summary>
         protected SolvedGroupInfo SolveSubGroup( PieceGroup subGroup )
         {
-            int scoreToAdd = subGroup.CalculateGroupPoints( 1000, 8000 );
+            int scoreToAdd = subGroup.CalculateGroupPoints( Constants.PointsPerPieceInSubGroup, Constants.PointsPerPieceInSubGroupOver );
 
             // add up the score for this group.
             PointTotal += scoreToAdd;

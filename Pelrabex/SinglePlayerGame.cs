@@ -40,7 +40,7 @@ namespace Pelrabex
         {
             int quickPlayCount = (int)e.ResultValue;
             m_Players[0].AddBonusPoints(string.Format("{0} in a row", quickPlayCount),
-                (quickPlayCount-1) * 1000);
+                (quickPlayCount-1) * Constants.QuickSolveBonusPerGroup);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Pelrabex
 						sum += m_GameBoard[x, y].NumberValue;
 					}
 				}
-				if (sum > 40 && sum < 50)
+				if (sum > Constants.LineSumSolver.MinSum && sum < Constants.LineSumSolver.MaxSum)
 				{
 					groups.Add(AddHorizontalLine(y));
 				}
@@ -48,7 +48,7 @@ namespace Pelrabex
 						sum += m_GameBoard[x, y].NumberValue;
 					}
 				}
-				if (sum > 40 && sum < 50)
+				if (sum > Constants.LineSumSolver.MinSum && sum < Constants.LineSumSolver.MaxSum)
 				{
 					groups.Add(AddVerticalLine(x));
 				}

@@ -197,7 +197,7 @@ namespace Pelrabex
                 }
             }
 
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < Constants.NumberOfNextPiecesToDisplay; ++i)
             {
                 IGamePiece gamePiece = CurrentLevel.CreateNewPiece(Rand);
                 player.PieceQueue.Enqueue(gamePiece);

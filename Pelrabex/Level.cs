@@ -11,7 +11,7 @@ namespace Pelrabex
     public class Level
     {
         #region Constructors
-        public Level() : this("Null Level", 1500, 1) { }
+        public Level() : this("Null Level", 1500, Constants.DefaultNumPiecesPerAdd) { }
 
         public Level(string levelName, int pieceAddDelayMS, int numPiecesPerAdd)
         {
@@ -130,7 +130,7 @@ namespace Pelrabex
             LevelName = XmlHelpers.GetRequiredStringAttribute(node, Constants.XML.LevelNameAttr);
             PieceAddDelayMS = XmlHelpers.GetRequiredIntAttribute(node, Constants.XML.AddPieceDelayMSAttr);
             NextLevelResID = XmlHelpers.GetStringAttribute(node, Constants.XML.NextLevelResIDAttr, string.Empty);
-            NumPiecesPerAdd = XmlHelpers.GetIntAttribute(node, Constants.XML.NumPiecesPerAddAttr, 1);
+            NumPiecesPerAdd = XmlHelpers.GetIntAttribute(node, Constants.XML.NumPiecesPerAddAttr, Constants.DefaultNumPiecesPerAdd);
             this.LevelDuration = TimeSpan.FromSeconds(XmlHelpers.GetRequiredIntAttribute(node, Constants.XML.TimeTillNextLevelSecAttr));
 
             XElement pieceWeightsNode = (from e in node.Descendants(Constants.XML.PiecesWeightsElem) select e).Single();

@@ -25,7 +25,7 @@ namespace Pelrabex
             DefaultPieceMover = engine.DefaultMover;
             CurrentPieceMover = DefaultPieceMover;
             DelaySolvingAbility = new DelaySolvingAbility(this, engine);
-            DelaySolvingAbility.DelaySolvingMaxTime = TimeSpan.FromMilliseconds(10000);
+            DelaySolvingAbility.DelaySolvingMaxTime = TimeSpan.FromMilliseconds(Constants.DelaySolvingMaxTimeMS);
             
             RulesProvider = new TimedAddRulesProvider(engine, this, new SelbeVan.Common.Timer());
 

@@ -98,9 +98,7 @@ namespace Pelrabex
                 }
             }
 
-            List<PieceGroup> ret = m_Groups.Values.ToList();
-
-            return ret;
+            return m_Groups.Values.ToList();
         }
 
         public void WalkPiece(int i, int j, IGamePiece piece)

@@ -162,8 +162,8 @@ namespace SelbeVan.Common.Triggers
                             numMet++;
                         break;
                     case Conditions.Modulo:
-                        int temp = (int)(value % (int) compareAgainst);
-                        if (temp == 0)
+                        int remainder = (int)(value % (int) compareAgainst);
+                        if (remainder == 0)
                             numMet++;
                         break;
                     default:

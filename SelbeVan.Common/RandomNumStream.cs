@@ -23,8 +23,7 @@ namespace SelbeVan.Common
         public double NextDouble()
         {
             s_RandCounter++;
-            double randVal = m_Random.NextDouble();
-            return randVal;
+            return m_Random.NextDouble();
         }
 
         public double NextDouble(double max)

@@ -21,8 +21,7 @@ namespace SelbeVan.Common
         {
             if (m_Services.ContainsKey(key))
             {
-                object obj = m_Services[key];
-                return (T)obj;
+                return (T)m_Services[key];
             }
 
             return default(T);

@@ -114,9 +114,7 @@ namespace SelbeVan.Common
             
             string amountStr = value.Substring(0, tokenIdx);
 
-            int amount = int.Parse(amountStr);
-
-            return amount;
+            return int.Parse(amountStr);
         }
 
         public string GetKeyFromValue(double val)

@@ -225,9 +225,7 @@ namespace SelbeVan.Common
                 float lowEnd = Math.Min(max, min);
                 float upEnd = Math.Max(max, min);
                 float randPerc = (float) s_Randomizer.NextDouble();
-                float retValue = (randPerc * (upEnd - lowEnd)) + lowEnd;
-
-                return retValue;
+                return (randPerc * (upEnd - lowEnd)) + lowEnd;
             }
 
             return float.Parse(value, CultureInfo.InvariantCulture);

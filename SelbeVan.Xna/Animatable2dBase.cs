@@ -14,7 +14,7 @@ namespace SelbeVan.Xna
             UVCoords = null;
             Scale = new Vector2(1f, 1f);
             m_Color = Color.White;
-            m_Animations = new IAnimation[7];
+            m_Animations = new IAnimation[(int)AnimPropertyEnum.NumAnimationTypes];
 		}
         #endregion
 

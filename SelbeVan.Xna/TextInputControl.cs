@@ -134,7 +134,7 @@ namespace SelbeVan.Xna
                     case Keys.D7:
                     case Keys.D8:
                     case Keys.D9:
-                        index = 27 + ((int)k - 48);
+                        index = 27 + ((int)k - (int)Keys.D0);
                         m_Text[CursorIndex] = CharSet[index];
                         MoveCursorRight();
                         break;

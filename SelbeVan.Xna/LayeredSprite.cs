@@ -69,11 +69,11 @@ namespace SelbeVan.Xna
 
         public override void UpdateSprite(GameTime gameTime)
         {
-            this.UpdateAnimations((int)gameTime.ElapsedGameTime.Milliseconds);
+            this.UpdateAnimations(gameTime.ElapsedGameTime.Milliseconds);
 
             for (int i = 0; i < m_SpriteLayers.Count; ++i)
             {
-                m_SpriteLayers[i].UpdateAnimations((int)gameTime.ElapsedGameTime.Milliseconds);
+                m_SpriteLayers[i].UpdateAnimations(gameTime.ElapsedGameTime.Milliseconds);
             }
         }
 
@@ -145,7 +145,7 @@ namespace SelbeVan.Xna
         {
             get
             {
-                return new Vector2((float)Width / 2, (float)Height / 2);
+                return new Vector2(Width / 2, Height / 2);
             }
         }
 

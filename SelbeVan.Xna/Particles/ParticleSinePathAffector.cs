@@ -67,7 +67,7 @@ namespace SelbeVan.Xna.Particles
         protected override void OnAffectParticle(IParticle particle)
         {
             float tMod = ((int)particle.CurrentTimeAlive.TotalMilliseconds % PeriodMS);
-            int index = (int)((float)tMod / (float)PeriodMS * 1024.0);
+            int index = (int)(tMod / (float)PeriodMS * 1024.0);
             float amplitude;
             m_Amplitudes.TryGetValue(particle, out amplitude);
             float y = amplitude * s_SinTable[index];

@@ -232,7 +232,7 @@ namespace SelbeVan.Xna.Particles
             BoundsBehavior = config.BoundsBehavior;
             foreach (AffectorConfigBase i in config.Affectors)
             {
-                Affectors.Add((IParticleAffector)i.CreateAffectorFromConfig());
+                Affectors.Add(i.CreateAffectorFromConfig());
             }
         }
 

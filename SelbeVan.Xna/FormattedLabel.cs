@@ -111,7 +111,6 @@ namespace SelbeVan.Xna
 
         public override bool Update(GameTime elapsedTime)
         {
-            float opacity = Opacity;
             bool handled = base.Update(elapsedTime);
 
             for (int index = 0; index < m_FormattedText.Count; ++index)

@@ -182,44 +182,32 @@ namespace SelbeVan.Xna
             string tag = node.Name.LocalName;
             if (tag.Equals("Menu"))
             {
-                DialogControlConfig config = new DialogControlConfig(node);
-
-                return config;
+                return new DialogControlConfig(node);
             }
 
             if (tag.Equals("ScrollBarMenuItem"))
             {
-                ScrollBarMenuItemConfig item = new ScrollBarMenuItemConfig(node);
-
-                return item;
+                return new ScrollBarMenuItemConfig(node);
             }
 
             if (tag.Equals("MenuItem"))
             {
-                MenuItemControlConfig item = new MenuItemControlConfig(node);
-
-                return item;
+                return new MenuItemControlConfig(node);
             }
 
             if (tag.Equals("Label"))
             {
-                LabelControlConfig label = new LabelControlConfig(node);
-
-                return label;
+                return new LabelControlConfig(node);
             }
 
             if (tag.Equals("ScrollBar"))
             {
-                ScrollBarControlConfig scrollableMenuItem = new ScrollBarControlConfig(node);
-
-                return scrollableMenuItem;
+                return new ScrollBarControlConfig(node);
             }
 
             if (tag.Equals("InfoDialog"))
             {
-                InfoDialogControlConfig contr = new InfoDialogControlConfig(node);
-
-                return contr;
+                return new InfoDialogControlConfig(node);
             }
 
             throw new ArgumentException(string.Format("Can't load UIControl of type: {0}", node.ToString()));

@@ -259,8 +259,7 @@ namespace SelbeVan.Xna.Particles
 		#region helpers
 		private float GetNextRandomFloat(float scale)
 		{
-			float rand = scale * (float)(Randomizer.NextDouble() - 0.5);
-			return rand;
+			return scale * (float)(Randomizer.NextDouble() - 0.5);
 		}
 		#endregion
 

@@ -56,8 +56,7 @@ namespace SelbeVan.Xna.Particles
         {
             if (node.Name.LocalName.Equals("SinePath"))
             {
-                ParticleSinePathAffectorConfig config = new ParticleSinePathAffectorConfig(node);
-                return config;
+                return new ParticleSinePathAffectorConfig(node);
             }
             else if(node.Name.LocalName.Equals("Attractor"))
             {

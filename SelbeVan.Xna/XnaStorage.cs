@@ -90,11 +90,11 @@ namespace SelbeVan.Xna
         {
             get
             {
-                return OnStorageFound;
+                return IsStorageDeviceConnected;
             }
         }
 
-        public bool OnStorageFound
+        public bool IsStorageDeviceConnected
         {
             get
             {

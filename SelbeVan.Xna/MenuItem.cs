@@ -16,7 +16,7 @@ namespace SelbeVan.Xna
         public bool IsSelected { get; set; }
 
         public Color SelectedTextColor { get; set; }
-        public Color UnselectedTexColor { get; set; }
+        public Color UnselectedTextColor { get; set; }
 
         public override void OnLoad(ContentManager contentMgr)
         {
@@ -25,7 +25,7 @@ namespace SelbeVan.Xna
             TextPadding = new Vector2(5.0f, 0.0f);
 
             SelectedTextColor = Color.Yellow;
-            UnselectedTexColor = new Color(255, 255, 128, 128);
+            UnselectedTextColor = new Color(255, 255, 128, 128);
 
             DoLayout();
         }
@@ -40,10 +40,10 @@ namespace SelbeVan.Xna
             }
             else
             {
-                tempCol.R = UnselectedTexColor.R;
-                tempCol.G = UnselectedTexColor.G;
-                tempCol.B = UnselectedTexColor.B;
-                tempCol.A = (byte)((float)UnselectedTexColor.A * (float)Opacity / 255f);
+                tempCol.R = UnselectedTextColor.R;
+                tempCol.G = UnselectedTextColor.G;
+                tempCol.B = UnselectedTextColor.B;
+                tempCol.A = (byte)((float)UnselectedTextColor.A * (float)Opacity / 255f);
             }
             float textWidth = Font.MeasureString(this.Text).X;
             spriteBatch.DrawString(Font, this.Text, new Vector2(this.Position.X + (this.Width / 2.0f - textWidth / 2.0f) + TextPadding.X, this.Position.Y), tempCol, 0, Vector2.Zero, 1, SpriteEffects.None, 0);
@@ -69,7 +69,7 @@ namespace SelbeVan.Xna
             base.LoadFromConfig(menuItemConfig);
 
             SelectedTextColor = menuItemConfig.SelectedTextColor;
-            UnselectedTexColor = menuItemConfig.UnselectedTextColor;
+            UnselectedTextColor = menuItemConfig.UnselectedTextColor;
         }
     }
 }

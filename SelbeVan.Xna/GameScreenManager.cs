@@ -182,12 +182,12 @@ namespace SelbeVan.Xna
             if (screen != null && m_GameScreens.ContainsKey(screen.ScreenName))
             {
                 // Get the screen.
-                IGameScreen script = GetScreen(screen.ScreenName);
+                IGameScreen storedScreen = GetScreen(screen.ScreenName);
 
                 // Make sure we unload it.
-                if (script.IsLoaded)
+                if (storedScreen.IsLoaded)
                 {
-                    script.Unload();
+                    storedScreen.Unload();
                 }
 
                 // Remove it.

@@ -125,11 +125,11 @@ namespace SelbeVan.Xna
 
             if (config is InfoDialogControlConfig)
             {
-                InfoDialog vm = new InfoDialog();
-                vm.Font = font;
-                vm.LoadFromConfig(config);
-                vm.OnLoad(GameContext.Content);
-                return vm;
+                InfoDialog infoDialog = new InfoDialog();
+                infoDialog.Font = font;
+                infoDialog.LoadFromConfig(config);
+                infoDialog.OnLoad(GameContext.Content);
+                return infoDialog;
             }
 
             if (config is DialogControlConfig)

@@ -230,9 +230,9 @@ namespace SelbeVan.Xna.Particles
             }
             Bounds = XnaHelpers.GetRectangleFromString(config.Bounds);
             BoundsBehavior = config.BoundsBehavior;
-            foreach (AffectorConfigBase i in config.Affectors)
+            foreach (AffectorConfigBase affectorConfig in config.Affectors)
             {
-                Affectors.Add(i.CreateAffectorFromConfig());
+                Affectors.Add(affectorConfig.CreateAffectorFromConfig());
             }
         }
 

@@ -16,8 +16,8 @@ namespace SelbeVan.Xna.Particles
 
         public void LoadFromXML(XElement node)
         {
-            IEnumerable<XElement> parser = node.Elements("Emitter");
-            XElement emitterNode = parser.Single();
+            IEnumerable<XElement> emitterNodes = node.Elements("Emitter");
+            XElement emitterNode = emitterNodes.Single();
 
             EmitterConfig = new ParticleEmitterConfig();
             EmitterConfig.LoadFromXML(emitterNode);

@@ -173,11 +173,11 @@ namespace PelrabexXna
                 {
                     m_InactiveTime += gameTime.ElapsedGameTime;
 
-                    bool b1;
-                    bool b2;
-                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.SecondaryAction, out b1);
-                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.ShowOptions, out b2);
-                    if (b1||b2)
+                    bool backInput;
+                    bool startInput;
+                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.SecondaryAction, out backInput);
+                    InputManager.MenuMapping.IsSwitchInputActive(InputActions.ShowOptions, out startInput);
+                    if (backInput||startInput)
                     {
                         StartFadeDown();
                     }

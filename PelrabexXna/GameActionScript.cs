@@ -129,19 +129,19 @@ namespace PelrabexXna
 
             script = new GameActionScript();
 
-            foreach (XElement scri in doc.Root.Descendants())
+            foreach (XElement element in doc.Root.Descendants())
             {
-                if (scri.Name.LocalName.Equals(OptionsElem))
+                if (element.Name.LocalName.Equals(OptionsElem))
                 {
-                    script.RandomSeed = SelbeVan.Common.XmlHelpers.GetIntAttribute(scri, randomSeedAttr, 100);
-                    script.StartingLevel = SelbeVan.Common.XmlHelpers.GetIntAttribute(scri, levelStartAttr, 1);
+                    script.RandomSeed = SelbeVan.Common.XmlHelpers.GetIntAttribute(element, randomSeedAttr, 100);
+                    script.StartingLevel = SelbeVan.Common.XmlHelpers.GetIntAttribute(element, levelStartAttr, 1);
                 }
                 else
                 {
 
-                    string thisElem = scri.Name.LocalName;
+                    string thisElem = element.Name.LocalName;
                     ActionType thisType = (ActionType)(Enum.Parse(typeof(ActionType), thisElem, true));
-                    string thisParam = SelbeVan.Common.XmlHelpers.GetStringAttribute(scri, paramAttr);
+                    string thisParam = SelbeVan.Common.XmlHelpers.GetStringAttribute(element, paramAttr);
                     script.AddGameAction(new GameAction(thisType, thisParam));
                 }
 
@@ -165,9 +165,9 @@ namespace PelrabexXna
                 }
             }
             //Add some elements to our root region.
-            var importantScript = new XElement(ScriptElem, new XElement(OptionsElem, new XAttribute(randomSeedAttr, RandomSeed), new XAttribute(levelStartAttr, StartingLevel)), listOfElements.ToArray());
+            var scriptElement = new XElement(ScriptElem, new XElement(OptionsElem, new XAttribute(randomSeedAttr, RandomSeed), new XAttribute(levelStartAttr, StartingLevel)), listOfElements.ToArray());
 
-            XDocument doc = new XDocument(importantScript);
+            XDocument doc = new XDocument(scriptElement);
             doc.Save(fileName);
         }
 

@@ -56,9 +56,9 @@ namespace PelrabexXna
                 if (ms != null)
                 {
                     var sr = new StreamReader(ms);
-                    var scores = XDocument.Load(sr);
+                    var settingsDoc = XDocument.Load(sr);
                     sr.Close();
-                    LoadSettings(scores);
+                    LoadSettings(settingsDoc);
                 }
 
                 this.m_SettingsLoaded = true;
@@ -72,11 +72,11 @@ namespace PelrabexXna
         /// <summary>
         /// This function will load in an xml doc and use that data to populate the settings.
         /// </summary>
-        /// <param name="scores">An XDocument containing the saved settings.</param>
-        public void LoadSettings(XDocument scores)
+        /// <param name="settingsDoc">An XDocument containing the saved settings.</param>
+        public void LoadSettings(XDocument settingsDoc)
         {
             // get the settings element out of it.
-            var element = scores.Descendants("Settings").Single();
+            var element = settingsDoc.Descendants("Settings").Single();
 
             this.Brightness = element.Descendants("Brightness").Single().GetFloatAttribute("value");
             this.Contrast = element.Descendants("Contrast").Single().GetFloatAttribute("value");

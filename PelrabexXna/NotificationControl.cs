@@ -108,7 +108,7 @@ namespace PelrabexXna
 
       m_NoteQueue.Insert(index, new NoteInstance(note));
 
-      ShowNextNode();
+      ShowNextNote();
     }
 
     public void UpdateNoteTimes(GameTime gameTime)
@@ -124,13 +124,13 @@ namespace PelrabexXna
 
     public void ShowRandomNote()
     {
-      ShowNextNode();
+      ShowNextNote();
     }
 
     NoteList m_Tips;
     NoteList m_Congrats;
 
-    public void ShowNextNode()
+    public void ShowNextNote()
     {
       NoteInstance noteToShow = null;
       //Find the highest priority node that hasn't expired yet

@@ -152,7 +152,7 @@ namespace PelrabexXna
             }
 
             float yPositionOffset = 0.0f;
-            float yPositioningDelta = -20.0f;
+            float xPositioningDelta = -20.0f;
             float xOffset = xSize / 2.0f;
             float yOffset = ySize / 2.0f;
 
@@ -177,11 +177,11 @@ namespace PelrabexXna
             {
                 labelControls[labelIndex].Position =
                     new Vector2(
-                    basePos.X - (labelControls[labelIndex].Size.X / 2.0f) + yPositioningDelta,
+                    basePos.X - (labelControls[labelIndex].Size.X / 2.0f) + xPositioningDelta,
                     basePos.Y - yOffset + yPositionOffset);
                 Logs.GameView.Verbose("Final label positioning: {0}", labelControls[labelIndex]);
 
-                yPositioningDelta += 20.0f;
+                xPositioningDelta += 20.0f;
                 yPositionOffset += (labelControls[labelIndex].Size.Y - 50);
 
                 if (labelIndex > 0)

@@ -56,10 +56,8 @@ namespace PelrabexXna
 
     public void ShowRandomCongratulations()
     {
-      Note note;
       int index = rand.Next(m_Congrats.Count - 1);
-      note = new NoteInstance(m_Congrats.GetNote(index));
-      ShowNote(note);
+      ShowNote(new NoteInstance(m_Congrats.GetNote(index)));
     }
 
     private TimeSpan m_TimeSinceLastNote;

@@ -77,9 +77,7 @@ namespace PelrabexXna
 
                 if (!IsOnLogoInput)
                 {
-                    var result = m_MenuStack.Update(gameTime);
-
-                    if (result)
+                    if (m_MenuStack.Update(gameTime))
                     {
                         this.m_InactiveTime = TimeSpan.Zero;
                     }

@@ -22,13 +22,13 @@ namespace PelrabexXna
 
 		public void RotateClockwise()
 		{
-			FloatAnimation rotateAnim = new FloatAnimation(0, 1.57f, 200, AnimPlayEnum.Once, AnimPropertyEnum.Rotation);
+			FloatAnimation rotateAnim = new FloatAnimation(0, 1.57f, Pelrabex.Constants.DurationOfRotationInMS, AnimPlayEnum.Once, AnimPropertyEnum.Rotation);
 			m_Sprite.EnqueueAnimation(rotateAnim);
 		}
 
 		public void RotateCounterClockwise()
 		{
-			FloatAnimation rotateAnim = new FloatAnimation(0, -1.57f, 200, AnimPlayEnum.Once, AnimPropertyEnum.Rotation);
+			FloatAnimation rotateAnim = new FloatAnimation(0, -1.57f, Pelrabex.Constants.DurationOfRotationInMS, AnimPlayEnum.Once, AnimPropertyEnum.Rotation);
 			m_Sprite.EnqueueAnimation(rotateAnim);
 		}
 	}

@@ -59,7 +59,7 @@ namespace Pelrabex
 
 		private PieceGroup AddVerticalLine(int x)
 		{
-			var group = new PieceGroup(m_GroupID);
+			var group = new PieceGroup(m_GroupID++);
 			for (int y = 0; y < m_GameBoard.BoardHeight; y++)
 			{
 				if (m_GameBoard[x, y] != null)
@@ -72,7 +72,7 @@ namespace Pelrabex
 
 		private PieceGroup AddHorizontalLine(int y)
 		{
-			var group = new PieceGroup(m_GroupID);
+			var group = new PieceGroup(m_GroupID++);
 			for (int x = 0; x < m_GameBoard.BoardWidth; x++)
 			{
 				if (m_GameBoard[x, y] != null)

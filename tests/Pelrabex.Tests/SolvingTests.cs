@@ -113,5 +113,19 @@ namespace Pelrabex.Tests
             Assert.True(player.PointTotal >= 600);
             Assert.Null(player.GameBoard[0, 0]);
         }
+
+        [Fact]
+        public void EachLineThatReachesTheSumIsAGroupOfItsOwn()
+        {
+            var board = new GamePieceBoard();
+            foreach (var (x, y) in Cells())
+                if (y < 2)
+                    board.AddPiece(new SolidGamePiece(GamePieceEnum.Blue) { NumberValue = 6 }, x, y);
+
+            List<PieceGroup> groups = new LineSumSolver(board).FindSolvedPieceGroups();
+
+            Assert.Equal(2, groups.Count);
+            Assert.NotEqual(groups[0].GroupId, groups[1].GroupId);
+        }
     }
 }

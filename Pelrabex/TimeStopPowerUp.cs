@@ -24,7 +24,7 @@ namespace Pelrabex
                 if (powerUp != null)
                 {
                     powerUp.m_TimeStopTimer.StopTimer();
-                    powerUp.m_TimeStopTimer.TimerFired -= new EventHandler(OnTimerFired);
+                    powerUp.m_TimeStopTimer.TimerFired -= new EventHandler(powerUp.OnTimerFired);
                 }
                 m_Player.KeyValues["timeStopPowerUp"] = this;
             }

@@ -34,8 +34,9 @@ namespace Pelrabex.Dialogs
                 Title = nameAtt.Value.Trim();
                 Message = textNode.Value.Trim();
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                throw new ArgumentException(string.Format("tutorial page element found without a title or one Text: {0}", node.ToString()), e);
             }
         }
 

@@ -30,8 +30,10 @@ namespace SelbeVan.Common.Dialogs
                 this.Title = title.Value.Trim();
                 this.Message = txt.Value.Trim();
             }
-            catch (Exception)
-            { }
+            catch (Exception e)
+            {
+                throw new ArgumentException(String.Format("tutorial page element found without a title or one Text: {0}", node), e);
+            }
         }
 
         public override string ToString()

@@ -37,7 +37,7 @@ namespace SelbeVan.Common
             if (this.IsActive)
             {
                 m_TimeSinceStart += elapsedTime;
-                if (m_Interval.Ticks != 0 && m_TimeSinceStart > m_Interval)
+                if (m_Interval.Ticks != 0 && m_TimeSinceStart >= m_Interval)
                 {
                     long fireIntervals = m_TimeSinceStart.Ticks / m_Interval.Ticks;
                     long remainder = m_TimeSinceStart.Ticks % m_Interval.Ticks;

@@ -37,7 +37,7 @@ namespace SelbeVan.Common
             int x = Math.Min(a, b);
             int y = Math.Max(a, b);
 
-            return (int) (NextDouble() * (y - x) + x);
+            return (int) Math.Floor(NextDouble() * (y - x) + x);
         }
 
         public int Next(int max)

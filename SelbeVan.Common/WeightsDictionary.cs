@@ -10,6 +10,8 @@ namespace SelbeVan.Common
     public class WeightsDictionary
     {
         public static readonly string ProportionalWeightMarker = "*";
+        // weights read from decimal text add up with rounding: a sum this close to 1.0 is 1.0
+        private const double SumTolerance = 1e-9;
 
         /// <summary>
         /// The total amount of weight, added together.
@@ -66,7 +68,7 @@ namespace SelbeVan.Common
 
         public void AddWeight(string name, double result)
         {
-            if ((this.AmountNonProportionalWeight + result) <= 1.0)
+            if ((this.AmountNonProportionalWeight + result) <= 1.0 + SumTolerance)
             {
                 this.AmountNonProportionalWeight += result;
 

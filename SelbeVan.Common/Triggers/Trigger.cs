@@ -190,6 +190,7 @@ namespace SelbeVan.Common.Triggers
             }
             catch
             {
+                throw new ArgumentException(string.Format("The {0} condition's value is not a number: {1}", condition, numberStr));
             }
         }
 

@@ -24,7 +24,8 @@ namespace SelbeVan.Common.Triggers
             if (node != null)
             {
                 TriggerAction tAction = GetTriggerAction(node.Name.LocalName);
-                tAction.InitializeFromXML(node);
+                if (tAction != null)
+                    tAction.InitializeFromXML(node);
                 return tAction;
             }
             return null;

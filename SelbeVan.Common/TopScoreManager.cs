@@ -47,9 +47,9 @@ namespace SelbeVan.Common
 
                 if (scoreFile != null)
                 {
-                    System.IO.StreamReader reader = new System.IO.StreamReader(scoreFile);
-                    XDocument scoresDoc = XDocument.Load(reader);
-                    reader.Close();
+                    XDocument scoresDoc;
+                    using (System.IO.StreamReader reader = new System.IO.StreamReader(scoreFile))
+                        scoresDoc = XDocument.Load(reader);
                     LoadScores(scoresDoc);
                     m_ScoresLoaded = true;
                 }
@@ -95,10 +95,11 @@ namespace SelbeVan.Common
                     XDocument scoreDoc = new XDocument(new XElement[] { root });
 
                     System.IO.FileStream scoreFile = storage.GetStorageFileStream("my_topScores.xml", System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                    System.IO.StreamWriter writer = new System.IO.StreamWriter(scoreFile);
-                    scoreDoc.Save(writer);
-                    writer.Flush();
-                    writer.Close();
+                    using (System.IO.StreamWriter writer = new System.IO.StreamWriter(scoreFile))
+                    {
+                        scoreDoc.Save(writer);
+                        writer.Flush();
+                    }
                 }
             }
             catch (Exception)

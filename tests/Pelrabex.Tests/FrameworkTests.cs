@@ -62,6 +62,20 @@ namespace Pelrabex.Tests
             again.LoadScores(storage);
             Assert.Equal("Top", again.Scores.First().PlayerName);
         }
+
+        [Fact]
+        public void ACorruptScoresFileIsLeftClosed()
+        {
+            XnaStorage storage = ReadyStorage();
+            using (var writer = new StreamWriter(storage.GetStorageFileStream("my_topScores.xml", FileMode.Create, FileAccess.Write)))
+                writer.Write("<Scores><Score");
+
+            new TopScoreManager().LoadScores(storage);
+
+            // the file can be written again
+            using (FileStream again = storage.GetStorageFileStream("my_topScores.xml", FileMode.Create, FileAccess.Write))
+                Assert.NotNull(again);
+        }
     }
 
     public class InputMappingTests

@@ -31,8 +31,8 @@ namespace SelbeVan.Common
                         break;
                     string method = GetMiniTraceMethodFromStackTraceLine(stackTrace[i]);
 
-                    // methods of the caller's own type are not counted:
-                    if (!method.StartsWith(caller.GetType().ToString()))
+                    // methods of the caller's own type are not counted (the line names the type, the method does not):
+                    if (!stackTrace[i].Contains(caller.GetType().ToString() + "."))
                         count += 1;
 
                     sb.Insert(0, string.Format("{0}->", method));
@@ -72,7 +72,7 @@ namespace SelbeVan.Common
                 else
                     return line.Substring(
                         0, // no '.': return name from beginning
-                        bracketIndex - 1); // -1 = skip '.'
+                        bracketIndex); // up to the '('
             }
             else
                 return "????"; // unable to determine method...

@@ -18,6 +18,7 @@ namespace SelbeVan.Xna.Particles
 		public ParticleEmitter()
 		{
 			SpriteWeights = new WeightsDictionary();
+			m_ParticleConfigs = new List<Animatable2DConfig>();
 		}
 
 		public void InitializeEmitter(ContentManager contentMgr, INumStream randomizer)
@@ -158,11 +159,13 @@ namespace SelbeVan.Xna.Particles
 				if (TimeSinceLastCreation > CreationDelay)
 				{
 					// Determine how many spawns we should spit out on this update
-					int numToSpawn = (int)TimeSinceLastCreation.TotalMilliseconds / (int)CreationDelay.TotalMilliseconds;
+					int numToSpawn = (int)TimeSinceLastCreation.TotalMilliseconds / Math.Max(1, (int)CreationDelay.TotalMilliseconds);
 					numToSpawn *= NumParticlesPerEmit;
+					if (MaxParticlesToCreate != -1)
+						numToSpawn = Math.Min(numToSpawn, MaxParticlesToCreate - ParticlesCreated);
 
 					// Reset the spawn time to current delay value.
-					TimeSinceLastCreation = TimeSpan.FromMilliseconds(TimeSinceLastCreation.TotalMilliseconds % CreationDelay.TotalMilliseconds);
+					TimeSinceLastCreation = TimeSpan.FromMilliseconds(TimeSinceLastCreation.TotalMilliseconds % Math.Max(1, CreationDelay.TotalMilliseconds));
 
 					newParticles = new List<IParticle>();
 

@@ -199,4 +199,42 @@ namespace Pelrabex.Tests
             Assert.InRange(opacity, 95, 105);
         }
     }
+
+    [Collection("RunningGame")]
+    public class ParticleEmitterTests
+    {
+        // One update of an emitter of the red pieces' explosion particles, made as a piece's explosion makes one.
+        static int Emitted(int delayMS, int perEmit, int max, int frameMS)
+        {
+            return RunningGame.On(g =>
+            {
+                var emitter = new ParticleEmitter { CreationDelay = TimeSpan.FromMilliseconds(delayMS), NumParticlesPerEmit = perEmit, MaxParticlesToCreate = max, ParticleLifeTime = "800" };
+                emitter.ResetParticleConfigs();
+                emitter.AddParticleType(GameContext.Resources.GetResource<Animatable2DConfig>("RedPieceExplosionParticle"), WeightsDictionary.ProportionalWeightMarker);
+                emitter.InitializeEmitter(g.Content, new RandomNumStream(1));
+                emitter.UpdateEmitter(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(frameMS)));
+                return emitter.ParticlesCreated;
+            });
+        }
+
+        [Fact]
+        public void AnEmitterWithoutDelayEmitsOnItsFirstUpdate()
+        {
+            Assert.InRange(Emitted(0, 1, -1, 16), 1, 16);
+        }
+
+        [Fact]
+        public void ALongFrameEmitsNoMoreThanTheEmittersMaximum()
+        {
+            Assert.Equal(24, Emitted(10, 8, 24, 40));
+        }
+
+        [Fact]
+        public void ANewEmitterTakesAParticleType()
+        {
+            var emitter = new ParticleEmitter();
+            emitter.AddParticleType(RunningGame.On(g => GameContext.Resources.GetResource<Animatable2DConfig>("RedPieceExplosionParticle")), WeightsDictionary.ProportionalWeightMarker);
+            Assert.Equal(0, emitter.SpriteWeights.GetKeyIndexFromValue(0.5));
+        }
+    }
 }

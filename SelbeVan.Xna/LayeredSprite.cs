@@ -60,10 +60,7 @@ namespace SelbeVan.Xna
 
         public override void UnloadContent(ContentManager Content)
         {
-            for (int i = 0; i < m_Textures.Count; ++i)
-            {
-                m_Textures[i].Dispose();
-            }
+            // The textures are the content manager's, shared by every sprite that loads them: it disposes them when it unloads.
             m_Textures.Clear();
         }
 

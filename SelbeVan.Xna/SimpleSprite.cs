@@ -39,7 +39,7 @@ namespace SelbeVan.Xna
 
         public void UnloadContent(ContentManager Content)
         {
-            this.m_Texture.Dispose();
+            // The texture is the content manager's, shared by every sprite that loads it: it disposes it when it unloads.
             m_SpriteLayer.AnimationFinished -= OnSpriteLayerAnimationFinished;
         }
 

@@ -201,6 +201,23 @@ namespace Pelrabex.Tests
     }
 
     [Collection("RunningGame")]
+    public class SpriteTests
+    {
+        [Fact]
+        public void UnloadingASpriteLeavesItsSharedTextureToTheOthers()
+        {
+            Assert.False(RunningGame.On(g =>
+            {
+                ISprite first = SpriteLoader.CreateSprite("ALabelButton"), second = SpriteLoader.CreateSprite("ALabelButton");
+                first.LoadContent(g.Content);
+                second.LoadContent(g.Content);
+                first.UnloadContent(g.Content);
+                return g.Content.Load<Texture2D>("button").IsDisposed;
+            }));
+        }
+    }
+
+    [Collection("RunningGame")]
     public class ParticleEmitterTests
     {
         // One update of an emitter of the red pieces' explosion particles, made as a piece's explosion makes one.

@@ -79,7 +79,7 @@ namespace SelbeVan.Xna
         /// <param name="gameTime">The game's gametime.</param>
         public void Update(GameTime gameTime)
         {
-            UpdateAnimations(gameTime.ElapsedGameTime.Milliseconds);
+            UpdateAnimations((int)gameTime.ElapsedGameTime.TotalMilliseconds);
         }
 
         /// <summary>

@@ -66,11 +66,11 @@ namespace SelbeVan.Xna
 
         public override void UpdateSprite(GameTime gameTime)
         {
-            this.UpdateAnimations(gameTime.ElapsedGameTime.Milliseconds);
+            this.UpdateAnimations((int)gameTime.ElapsedGameTime.TotalMilliseconds);
 
             for (int i = 0; i < m_SpriteLayers.Count; ++i)
             {
-                m_SpriteLayers[i].UpdateAnimations(gameTime.ElapsedGameTime.Milliseconds);
+                m_SpriteLayers[i].UpdateAnimations((int)gameTime.ElapsedGameTime.TotalMilliseconds);
             }
         }
 

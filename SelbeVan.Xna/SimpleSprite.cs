@@ -45,7 +45,7 @@ namespace SelbeVan.Xna
 
         public void UpdateSprite(GameTime gameTime)
         {
-            this.UpdateAnimations(gameTime.ElapsedGameTime.Milliseconds);
+            this.UpdateAnimations((int)gameTime.ElapsedGameTime.TotalMilliseconds);
         }
 
         public void DrawSpriteDuringSpriteBatch(SpriteBatch spriteBatch)

@@ -6,6 +6,7 @@ using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using PelrabexXna;
 using SelbeVan.Common;
 using SelbeVan.Xna;
 using SelbeVan.Xna.Input;
@@ -197,6 +198,24 @@ namespace Pelrabex.Tests
                 return dialog.Opacity;
             });
             Assert.InRange(opacity, 95, 105);
+        }
+    }
+
+    [Collection("RunningGame")]
+    public class UIControlTests
+    {
+        static T Loaded<T>(PelrabexGame game, string resID) where T : UIControl
+        {
+            return (T)UIControlLoader.LoadUIControl(GameContext.Resources.GetResource<UIControlConfig>(resID), game.Content.Load<SpriteFont>("MenuFont"));
+        }
+
+        [Fact]
+        public void ALabelsAnimationTakesAWholeLongFrame()
+        {
+            var label = new LabelControl();
+            label.EnqueueAnimation(new ByteAnimation(0, 200, 2000, AnimPlayEnum.Once, AnimPropertyEnum.Opacity));
+            label.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(1500)));
+            Assert.InRange(label.Opacity, 145, 155);
         }
     }
 

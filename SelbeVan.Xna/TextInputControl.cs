@@ -50,6 +50,10 @@ namespace SelbeVan.Xna
                             m_Text.Append("_");
                     }
                 }
+                if (m_Text.Length < m_MaxLength)
+                    m_Text.Append('_', m_MaxLength - m_Text.Length);
+                if (CursorIndex > m_Text.Length - 1)
+                    CursorIndex = m_Text.Length - 1;
             }
         }
 
@@ -180,6 +184,7 @@ namespace SelbeVan.Xna
                 }
                 if (InputManager.MenuMapping.IsSwitchInputActive(InputActions.UseAirstrike))
                 {
+                    gotInput = true;
                     m_Text[CursorIndex] = CharSet[0];
                     MoveCursorRight();
                 }

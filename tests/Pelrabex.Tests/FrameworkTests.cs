@@ -217,6 +217,37 @@ namespace Pelrabex.Tests
             label.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(1500)));
             Assert.InRange(label.Opacity, 145, 155);
         }
+
+        [Fact]
+        public void AShortNameIsDrawnInTheTextInput()
+        {
+            RunningGame.Do(g =>
+            {
+                var input = new TextInputControl { Font = g.Content.Load<SpriteFont>("MenuFont"), CursorIndex = 9 };
+                input.Text = "Bo";
+                using (var batch = new SpriteBatch(g.GraphicsDevice))
+                {
+                    batch.Begin();
+                    input.DrawDuringSpriteBatch(batch);
+                    batch.End();
+                }
+            });
+        }
+
+        [Fact]
+        public void ClearingACharacterInTheTextInputIsHandledInput()
+        {
+            Assert.True(RunningGame.On(g =>
+            {
+                InputMapping menu = InputManager.MenuMapping;
+                PressedInput clear = PressedInput.Pressed();
+                clear.CheckInput(null);
+                InputManager.MenuMapping = new InputMapping();
+                InputManager.MenuMapping.AddMapping(InputActions.UseAirstrike, clear);
+                try { return new TextInputControl().Update(new GameTime()); }
+                finally { InputManager.MenuMapping = menu; }
+            }));
+        }
     }
 
     [Collection("RunningGame")]

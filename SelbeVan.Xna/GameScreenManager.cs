@@ -184,6 +184,14 @@ namespace SelbeVan.Xna
                 // Get the screen.
                 IGameScreen storedScreen = GetScreen(screen.ScreenName);
 
+                // A screen that is shown stops being shown before it is unloaded.
+                if (storedScreen == m_CurrentGameScreen)
+                {
+                    m_CurrentGameScreen.SwitchScreen -= new EventHandler<SwitchScreenEventArgs>(screen_SwitchScreen);
+                    m_CurrentGameScreen.Deactivate();
+                    CurrentScreen = null;
+                }
+
                 // Make sure we unload it.
                 if (storedScreen.IsLoaded)
                 {
@@ -286,6 +294,8 @@ namespace SelbeVan.Xna
         protected void CreateShaderTexture()
         {
             PresentationParameters pp = m_GraphicsDevice.PresentationParameters;
+            if (ShaderTexture != null)
+                ShaderTexture.Dispose();
             ShaderTexture = new RenderTarget2D(
                 m_GraphicsDevice,
                 pp.BackBufferWidth, 

@@ -268,6 +268,32 @@ namespace Pelrabex.Tests
     }
 
     [Collection("RunningGame")]
+    public class ScreenManagerTests
+    {
+        [Fact]
+        public void AShownScreenThatIsUnloadedIsNoLongerShown()
+        {
+            RunningGame.FromTitle();
+            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("StartSinglePlayerGame", "Easy"));
+            IGameScreen game = RunningGame.On(g => GameContext.GameScreenManager.CurrentScreen);
+            RunningGame.Do(g => GameContext.CommandMgr.ExecuteCommand("UnloadScreen", game.ScreenName));
+            Assert.NotSame(game, RunningGame.On(g => GameContext.GameScreenManager.CurrentScreen));
+            RunningGame.FromTitle();
+        }
+
+        [Fact]
+        public void ANewResolutionReleasesTheOldScreenTexture()
+        {
+            Assert.True(RunningGame.On(g =>
+            {
+                var old = Playing.Field<RenderTarget2D>(GameContext.GameScreenManager, "ShaderTexture");
+                GameContext.GameScreenManager.OnScreenResolutionChanged(1280, 720);
+                return old.IsDisposed;
+            }));
+        }
+    }
+
+    [Collection("RunningGame")]
     public class ParticleEmitterTests
     {
         // One update of an emitter of the red pieces' explosion particles, made as a piece's explosion makes one.

@@ -201,7 +201,8 @@ namespace SelbeVan.Xna
         {
             if (m_MenuStack.Count > 0)
             {
-                m_LastDialog = TopMenu;
+                if (animate)
+                    m_LastDialog = TopMenu;
 
                 if (m_LastDialog != null)
                 {

@@ -199,6 +199,27 @@ namespace Pelrabex.Tests
             });
             Assert.InRange(opacity, 95, 105);
         }
+
+        [Fact]
+        public void ADialogPoppedWithoutAnimationIsNoLongerUpdated()
+        {
+            byte[] opacity = RunningGame.On(g =>
+            {
+                var stack = new MenuStack();
+                var dialog = (DialogControl)UIControlLoader.LoadUIControl(
+                    GameContext.Resources.GetResource<UIControlConfig>("MainMenu"), GameContext.Content.Load<SpriteFont>("MenuFont"));
+                stack.PushMenu(dialog);
+                for (int i = 0; i < 50; i++)
+                    stack.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(100)));
+
+                stack.PopMenu(false);
+                dialog.EnqueueAnimation(new ByteAnimation(0, 250, 1000, AnimPlayEnum.Once, AnimPropertyEnum.Opacity));
+                byte before = dialog.Opacity;
+                stack.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(400)));
+                return new[] { before, dialog.Opacity };
+            });
+            Assert.Equal(opacity[0], opacity[1]);
+        }
     }
 
     [Collection("RunningGame")]

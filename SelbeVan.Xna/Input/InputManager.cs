@@ -114,7 +114,7 @@ namespace SelbeVan.Xna.Input
                     {
                         return m_PlayerMappings[1];
                     }
-                    return FirstUnmappedPlayerIndex(PlayerIndex.One);//this woudl be bad, as it could use a playerindex that is later destined for someone else
+                    return FirstUnmappedPlayerIndex(PlayerIndex.Two);//this woudl be bad, as it could use a playerindex that is later destined for someone else
                 }
                 else
                 {

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
+using Microsoft.Xna.Framework;
 using Pelrabex;
 using PelrabexXna;
 using SelbeVan.Xna;
@@ -44,6 +45,17 @@ namespace Pelrabex.Tests
             {
                 RunningGame.Do(g => required.SetAttributeValue("value", "false"));
             }
+        }
+
+        [Fact]
+        public void WithNoControllerMappedThePlayersReadTwoControllers()
+        {
+            Assert.Equal(new[] { PlayerIndex.One, PlayerIndex.Two }, RunningGame.On(g =>
+            {
+                InputManager.DeterminePlayerIndexMapping(0); // no gamepad here: neither player keeps a mapping
+                InputManager.DeterminePlayerIndexMapping(1);
+                return new[] { InputManager.PlayerOne, InputManager.PlayerTwo };
+            }));
         }
     }
 }

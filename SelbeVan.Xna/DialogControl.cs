@@ -155,7 +155,7 @@ namespace SelbeVan.Xna
             }
 
             m_SelectedIndex = 0;
-            MoveSelectionUp(false);
+            ResetSelectionToDefault();
         }
 
 

@@ -13,7 +13,7 @@ namespace SelbeVan.Xna
         public static UIControl GetControl(string uid, SpriteFont spriteFont, bool loadIfNeeded)
         {
             UIControl retVal = null;
-            if (!UIControlLoader.Contains(uid))
+            if (loadIfNeeded && !UIControlLoader.Contains(uid))
             {
                 retVal = LoadUIControl(GameContext.Resources.GetResource<UIControlConfig>(uid), spriteFont);
                 UIControlLoader.AddControl(retVal);

@@ -231,6 +231,22 @@ namespace Pelrabex.Tests
         }
 
         [Fact]
+        public void ALoadedDialogHasItsDefaultItemSelected()
+        {
+            Assert.Equal(0, RunningGame.On(g => Loaded<DialogControl>(g, "ConfirmExitMenu").SelectedIndex));
+        }
+
+        [Fact]
+        public void AControlNotLoadedIsLeftUnloadedWhenNotToBeLoaded()
+        {
+            Assert.Null(RunningGame.On(g =>
+            {
+                UIControlLoader.RemoveControl("ConfirmExitMenu");
+                return UIControlLoader.GetControl("ConfirmExitMenu", g.Content.Load<SpriteFont>("MenuFont"), false);
+            }));
+        }
+
+        [Fact]
         public void ALabelsAnimationTakesAWholeLongFrame()
         {
             var label = new LabelControl();

@@ -97,6 +97,10 @@ namespace SelbeVan.Xna
             {
                 m_FontYBias = (Height - fullHeight * Scale.Y) / 2.0f;
             }
+            else
+            {
+                m_FontYBias = 0.0f;
+            }
         }
 
         public override void LoadFromConfig(Animatable2DConfig config)

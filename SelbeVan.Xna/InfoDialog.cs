@@ -81,6 +81,9 @@ namespace SelbeVan.Xna
             // Keep track of the Label height
             float height = 0;
 
+            // Drop the labels of the lines shown before
+            m_Children.RemoveAll(c => c is FormattedLabel);
+
             // Create the label controls
             for (int i = 0; i < Lines.Length; ++i)
             {

@@ -247,6 +247,33 @@ namespace Pelrabex.Tests
         }
 
         [Fact]
+        public void NewLinesOfAnInfoDialogReplaceItsOldOnes()
+        {
+            Assert.Equal(2, RunningGame.On(g =>
+            {
+                var dialog = Loaded<InfoDialog>(g, "blankDlg");
+                dialog.Lines = new[] { "Press [A]", "to go on" };
+                return dialog.Children.OfType<FormattedLabel>().Count();
+            }));
+        }
+
+        [Fact]
+        public void PlainTextAfterATallButtonIsDrawnOnItsLine()
+        {
+            float[] bias = RunningGame.On(g =>
+            {
+                var label = new FormattedLabel { Font = g.Content.Load<SpriteFont>("PointFont") };
+                label.AddFormat("[A]", "ALabelButton");
+                label.Text = "Press [A]";
+                float tall = Playing.Field<float>(label, "m_FontYBias");
+                label.Text = "Press";
+                return new[] { tall, Playing.Field<float>(label, "m_FontYBias") };
+            });
+            Assert.True(bias[0] > 0);
+            Assert.Equal(0, bias[1]);
+        }
+
+        [Fact]
         public void ALabelsAnimationTakesAWholeLongFrame()
         {
             var label = new LabelControl();

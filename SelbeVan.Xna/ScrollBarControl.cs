@@ -74,8 +74,8 @@ namespace SelbeVan.Xna
          */
         private void CalculateLayout()
         {
-            Width = ControlLength;
-            Height = m_Background.Height;
+            Width = IsVertical ? m_Background.Height : ControlLength;
+            Height = IsVertical ? ControlLength : m_Background.Height;
         }
 
         #region Public Properties

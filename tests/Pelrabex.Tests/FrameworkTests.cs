@@ -283,6 +283,17 @@ namespace Pelrabex.Tests
         }
 
         [Fact]
+        public void AVerticalScrollBarIsAsHighAsItIsLong()
+        {
+            Assert.Equal(300, RunningGame.On(g =>
+            {
+                var bar = new ScrollBarControl { IsVertical = true, ControlLength = 300 };
+                bar.OnLoad(g.Content);
+                return bar.Height;
+            }));
+        }
+
+        [Fact]
         public void AShortNameIsDrawnInTheTextInput()
         {
             RunningGame.Do(g =>

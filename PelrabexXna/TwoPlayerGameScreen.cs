@@ -321,7 +321,7 @@ namespace PelrabexXna
 					m_PlayerControl1.UpdatePlayer(InputManager.PlayerOne, gameTime);
 					m_PlayerControl2.UpdatePlayer(InputManager.PlayerTwo, gameTime);
 
-					if (m_PlayerControl1.IsTimeStopped == false || m_PlayerControl2.IsTimeStopped)
+					if (m_PlayerControl1.IsTimeStopped == false || m_PlayerControl2.IsTimeStopped == false)
 					{
 						m_LevelBackground.Update(gameTime);
 					}

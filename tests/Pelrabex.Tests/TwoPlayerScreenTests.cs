@@ -66,5 +66,19 @@ namespace Pelrabex.Tests
             PressedInput.Press(InputManager.MenuMapping, InputActions.PrimaryAction);
             RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "TitleScreen", 10);
         }
+
+        [Fact]
+        public void TheBackgroundMovesOnWhileOnlyPlayerOneHasStoppedTime()
+        {
+            RunningGame.Do(g => new MenuItem { Tag = "cmd:StartTwoPlayerGame()" }.SelectItem());
+            RunningGame.RunUntil(() => Screen != null && Screen.GameEngine.CurrentGameState == GameState.InGame);
+            PressedInput.Press(InputManager.DefaultMapping, InputActions.UseTimeStop);
+            System.Func<System.TimeSpan> alive = () => RunningGame.On(g => Playing.Field<BackgroundSet>(Playing.Field<LevelBackgroundSection>(
+                Playing.Field<LevelBackground>(Screen, "m_LevelBackground"), "m_LeftPart"), "m_CurrentBackground").BackgroundSystem.CurrentTimeAlive);
+            System.TimeSpan before = alive();
+            RunningGame.RunFor(0.5);
+            Assert.True(RunningGame.On(g => Playing.Field<PlayerControlBase>(Screen, "m_PlayerControl1").IsTimeStopped));
+            Assert.True(alive() > before);
+        }
     }
 }

@@ -153,15 +153,22 @@ namespace PelrabexXna
         public void SaveScriptToFile(string fileName)
         {
             List<XElement> listOfElements = new List<XElement>();
-            for (int i = 0; i < m_ScriptActions.Count; i++)
+            // the actions already due come first, then the time left before the rest
+            List<GameAction> actions = new List<GameAction>(PendingActions);
+            if (m_TimeTillNextAction > TimeSpan.Zero)
             {
-                if (m_ScriptActions[i].Param.Equals(string.Empty))
+                actions.Add(new GameAction(ActionType.TimeElapseDelay, m_TimeTillNextAction.Ticks.ToString()));
+            }
+            actions.AddRange(m_ScriptActions);
+            for (int i = 0; i < actions.Count; i++)
+            {
+                if (actions[i].Param.Equals(string.Empty))
                 {
-                    listOfElements.Add(new XElement(m_ScriptActions[i].Action.ToString()));
+                    listOfElements.Add(new XElement(actions[i].Action.ToString()));
                 }
                 else
                 {
-                    listOfElements.Add(new XElement(m_ScriptActions[i].Action.ToString(), new XAttribute(paramAttr, m_ScriptActions[i].Param)));
+                    listOfElements.Add(new XElement(actions[i].Action.ToString(), new XAttribute(paramAttr, actions[i].Param)));
                 }
             }
             //Add some elements to our root region.

@@ -114,6 +114,16 @@ namespace Pelrabex.Tests
         }
 
         [Fact]
+        public void AScriptSavedRightAfterItLoadsKeepsTheActionsItStartsWith()
+        {
+            File.WriteAllText("leading.script", "<script><Options seed=\"7\" startingLevel=\"1\"/><MoveSelector param=\"1, 0\"/>"
+                + "<TimeElapseDelay param=\"3000000\"/><PrimaryAction/><EndScript/></script>");
+            GameActionScript.LoadScriptFromFile("leading.script").SaveScriptToFile("leading.script");
+            Assert.Equal(new[] { "Options", "MoveSelector", "TimeElapseDelay", "PrimaryAction", "EndScript" },
+                XDocument.Load("leading.script").Root.Elements().Select(e => e.Name.LocalName));
+        }
+
+        [Fact]
         public void AScriptedGamePlaysItsMovesThroughTheEngineWithItsSeedAndLevelAndReturnsToTheTitle()
         {
             RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "TitleScreen", 60);

@@ -137,6 +137,8 @@ namespace PelrabexXna
 
                 LabelControl lastLabel = CreatePointLabel(subGroupScore);
                 labelControls.Add(lastLabel);
+                xSize = Math.Max(xSize, lastLabel.Size.X);
+                ySize += lastLabel.Size.Y;
                 Logs.GameView.Info("Adding single sub-group label: {0}", lastLabel);
             }
             else

@@ -110,5 +110,19 @@ namespace Pelrabex.Tests
             PressedInput.Press(InputManager.MenuMapping, InputActions.SecondaryAction);
             RunningGame.RunUntil(() => GameContext.GameScreenManager.CurrentScreen.ScreenName == "YouWinScreen", 10);
         }
+
+        [Fact]
+        public void AGroupsLabelsStayOnTheBoardWhenItsManyCutOffGroupsShowAsOne()
+        {
+            Start("Normal");
+            var group = new PieceGroup(1);
+            group.AddPiece(null, 3, 7);
+            var cutOff = Enumerable.Range(2, 6).Select(id => new SolvedGroupInfo(new PieceGroup(id), 2000)).ToArray();
+            GameBoardControl board = RunningGame.On(g => Playing.Field<PlayerControlBase>(Screen, "m_PlayerControl").GameBoardControl);
+            var labels = Playing.Field<System.Collections.Generic.List<LabelControl>>(board, "m_PointLabels");
+            RunningGame.Do(g => board.OnPlayerGroupAndSubGroupsSolved(null, new GroupAndSubGroupsDestroyedEventArgs(new SolvedGroupInfo(group, 600), cutOff)));
+            RunningGame.RunUntil(() => labels.Count == 2, 5);
+            Assert.All(RunningGame.On(g => labels.ToArray()), l => Assert.InRange(l.Position.Y + l.Size.Y, 0, 950));
+        }
     }
 }

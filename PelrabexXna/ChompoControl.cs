@@ -137,7 +137,7 @@ namespace PelrabexXna
         void OnDisappearAnimDone(object sender, System.EventArgs e)
         {
             IAnimation anim = sender as IAnimation;
-            anim.AnimationFinished -= OnAppearAnimDone;
+            anim.AnimationFinished -= OnDisappearAnimDone;
 
             IsInPortraitMode = false;
 

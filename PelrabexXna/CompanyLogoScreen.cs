@@ -121,7 +121,7 @@ namespace PelrabexXna
         private void OnDisappearAnimDone(object sender, EventArgs e)
         {
             IAnimation anim = sender as IAnimation;
-            anim.AnimationFinished -= OnAppearAnimDone;
+            anim.AnimationFinished -= OnDisappearAnimDone;
 
             PelrabexGame.Audio.PlayMenuMusic();
             SwitchToScreen("TitleScreen");

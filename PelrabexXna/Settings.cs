@@ -55,10 +55,12 @@ namespace PelrabexXna
                 var ms = GameContext.Storage.GetStorageFileStream("my_settings.xml", FileMode.Open, FileAccess.Read);
                 if (ms != null)
                 {
-                    var sr = new StreamReader(ms);
-                    var settingsDoc = XDocument.Load(sr);
-                    sr.Close();
-                    LoadSettings(settingsDoc);
+                    using (var sr = new StreamReader(ms))
+                    {
+                        var settingsDoc = XDocument.Load(sr);
+                        sr.Close();
+                        LoadSettings(settingsDoc);
+                    }
                 }
 
                 this.m_SettingsLoaded = true;
@@ -114,10 +116,12 @@ namespace PelrabexXna
                     element.Add(new XElement("MusicVolume", new XAttribute("value", this.MusicVolume.ToString(CultureInfo.InvariantCulture))));
 
                     var save = new XDocument(element);
-                    var sw = new StreamWriter(storage.GetStorageFileStream("my_settings.xml", FileMode.Create, FileAccess.Write));
-                    save.Save(sw, SaveOptions.None);
-                    sw.Flush();
-                    sw.Close();
+                    using (var sw = new StreamWriter(storage.GetStorageFileStream("my_settings.xml", FileMode.Create, FileAccess.Write)))
+                    {
+                        save.Save(sw, SaveOptions.None);
+                        sw.Flush();
+                        sw.Close();
+                    }
                 }
             }
             catch (Exception exc)

@@ -157,6 +157,16 @@ namespace Pelrabex.Tests
         }
 
         [Fact]
+        public void SettingsAreSavedOverASettingsFileThatWouldNotLoad()
+        {
+            using (var broken = new StreamWriter(GameContext.Storage.GetStorageFileStream("my_settings.xml", FileMode.Create, FileAccess.Write)))
+                broken.Write("<Settings>");
+            RunningGame.Do(g => { Settings.Root.LoadSettings(); Settings.Root.SaveSettings(GameContext.Storage); });
+            using (var saved = new StreamReader(GameContext.Storage.GetStorageFileStream("my_settings.xml", FileMode.Open, FileAccess.Read)))
+                Assert.Contains("<Brightness", saved.ReadToEnd());
+        }
+
+        [Fact]
         public void ANewHighScoreIsNamedOnTheTopScoresAndSavedForTheNextStart()
         {
             Playing.UseFreshStorage();

@@ -193,6 +193,7 @@ namespace PelrabexXna
         protected override void OnUnload()
         {
             this.m_RenderGameFactory.Shutdown();
+            this.spriteBatch.Dispose();
             base.OnUnload();
         }
 

@@ -124,5 +124,14 @@ namespace Pelrabex.Tests
             RunningGame.RunUntil(() => labels.Count == 2, 5);
             Assert.All(RunningGame.On(g => labels.ToArray()), l => Assert.InRange(l.Position.Y + l.Size.Y, 0, 950));
         }
+
+        [Fact]
+        public void AGamesScreenLetsGoOfItsSpriteBatchWhenTheNextGameTakesItsPlace()
+        {
+            Start("Normal");
+            var batch = RunningGame.On(g => Playing.Field<Microsoft.Xna.Framework.Graphics.SpriteBatch>(Screen, "spriteBatch"));
+            Start("Normal");
+            Assert.True(batch.IsDisposed);
+        }
     }
 }

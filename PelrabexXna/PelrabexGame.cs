@@ -282,6 +282,9 @@ namespace PelrabexXna {
 
         protected override void Draw(GameTime gameTime) {
             GameContext.GameScreenManager.Draw();
+            if (canDisplayOverlay) {
+                m_Overlay.Draw(gameTime);
+            }
             base.Draw(gameTime);
         }
 

@@ -58,7 +58,6 @@ namespace PelrabexXna
                     using (var sr = new StreamReader(ms))
                     {
                         var settingsDoc = XDocument.Load(sr);
-                        sr.Close();
                         LoadSettings(settingsDoc);
                     }
                 }
@@ -120,7 +119,6 @@ namespace PelrabexXna
                     {
                         save.Save(sw, SaveOptions.None);
                         sw.Flush();
-                        sw.Close();
                     }
                 }
             }
